@@ -169,7 +169,7 @@ public class CMainOfficialSubScreen : CMainSubScreen {
     /// These up and down handlers are not wired anywhere in this class.
     /// </summary>
     private void OnUpInput(CActionManager.ActionType type) {
-        if (type != CActionManager.ActionType.PRESSED) {
+        if (type != CActionManager.ActionType.START) {
             return;
         }
 
@@ -185,7 +185,7 @@ public class CMainOfficialSubScreen : CMainSubScreen {
     }
 
     private void OnDownInput(CActionManager.ActionType type) {
-        if (type != CActionManager.ActionType.PRESSED) {
+        if (type != CActionManager.ActionType.START) {
             return;
         }
 
@@ -241,7 +241,7 @@ public class CMainOfficialSubScreen : CMainSubScreen {
 
             EventDelegate.Set(button.GetComponent<UIButton>().onClick, OnScenarioClick);
 
-            totalScensFakeTick += button.SetScenario(si, si.scenName, isLocked);
+            totalScensFakeTick += button.SetScenario(si, si.scenName, isLocked, false);
 
             if (button.cursorAnchor != null) {
                 button.cursorAnchor.panel = listPanel;

@@ -445,7 +445,7 @@ public class CSteamControllerManager : MonoBehaviour
 
   private void StartChatMessageAction(CActionManager.ActionType actionType)
   {
-    if (actionType == CActionManager.ActionType.Press && CGameManager.IsMultiplayerGame && !CGameManager.IsAIGame)
+    if (actionType == CActionManager.ActionType.START && CGameManager.IsMultiplayerGame && !CGameManager.IsAIGame)
       OpenTextInput(230, TrySubmitChatMessage, CLocalisationManager.GetText("MP_Chat_Message"));
   }
 

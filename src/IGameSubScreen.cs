@@ -33,7 +33,7 @@ public class IGameSubScreen : MonoBehaviour
     {
         // Only full presses count, and input is ignored while the confirm or settings overlay is
         // open.
-        if (type == CActionManager.ActionType.FullPress &&
+        if (type == CActionManager.ActionType.START &&
             !CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay") &&
             !CUIManager.instance.IsActiveOverlay("Red_Settings_Overlay"))
         {
@@ -48,7 +48,7 @@ public class IGameSubScreen : MonoBehaviour
 
     protected virtual void Forward(CActionManager.ActionType type)
     {
-        if (type == CActionManager.ActionType.FullPress &&
+        if (type == CActionManager.ActionType.START &&
             !CUIManager.instance.IsActiveOverlay("Red_Confirm_Overlay") &&
             !CUIManager.instance.IsActiveOverlay("Red_Settings_Overlay"))
         {

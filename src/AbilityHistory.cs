@@ -1,0 +1,6 @@
+public class AbilityHistory : History
+{
+    public EAbilityType ability;
+
+    public int turn;
+}

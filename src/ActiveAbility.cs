@@ -1,0 +1,6 @@
+public class ActiveAbility
+{
+    public string aaTitle;
+
+    public string aaGraphicPc;
+}

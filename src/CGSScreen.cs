@@ -1,0 +1,6 @@
+/// <summary>
+/// The game set-up screen.
+/// </summary>
+public class CGSScreen : IGameScreen
+{
+}

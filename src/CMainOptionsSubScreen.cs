@@ -1,0 +1,26 @@
+using System.Collections;
+using UnityEngine;
+
+public class CMainOptionsSubScreen : IGameSubScreen
+{
+    public int mnTargetResWidth;
+
+    public int mnTargetResHeight;
+
+    public UIDropdownPopupList resolutionList;
+
+    /// <summary>
+    /// Lists the screen's resolutions, after the end of the frame like the other drop-downs.
+    /// </summary>
+    public IEnumerator PopulateResolutionDropdown(bool force)
+    {
+        yield return new WaitForEndOfFrame();
+        if (resolutionList == null)
+            yield break;
+        foreach (Resolution resolution in Screen.resolutions)
+        {
+            resolutionList.AddElement(resolution.width + "x" + resolution.height, true);
+        }
+        resolutionList.Reposition();
+    }
+}

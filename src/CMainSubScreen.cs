@@ -1,0 +1,7 @@
+/// <summary>
+/// A sub-screen of the main menu, with its Back button.
+/// </summary>
+public class CMainSubScreen : IGameSubScreen
+{
+    public UIButton buttonBack;
+}

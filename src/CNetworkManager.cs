@@ -1,0 +1,6 @@
+public class CNetworkManager
+{
+    public static CNetworkManager network;
+
+    public IPlayerInfo LocalPlayerInfo { get; set; }
+}

@@ -1,0 +1,6 @@
+using Steamworks;
+
+public class CPlayerInfoSteam : IPlayerInfo
+{
+    public CSteamID steamID;
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+
+/// <summary>
+/// A country on the map, with the markers attached to it.
+/// </summary>
+public class CountryView : MonoBehaviour
+{
+    public Country country;
+
+    public Vector3 size = new Vector3(1f, 1f, 0f);
+
+    public ApeColonyObject colony;
+
+    public ApeLabObject lab;
+
+    public CoopLabObject coopLab;
+
+    public CastleObject castle;
+
+    public void AttachColony(ApeColonyObject colony)
+    {
+        this.colony = colony;
+        colony.transform.parent = transform;
+    }
+
+    public void AttachLab(ApeLabObject lab)
+    {
+        this.lab = lab;
+        lab.transform.parent = transform;
+    }
+
+    public void AttachCoopLab(CoopLabObject lab)
+    {
+        coopLab = lab;
+        lab.transform.parent = transform;
+    }
+
+    public void AttachCastle(CastleObject castle)
+    {
+        this.castle = castle;
+        castle.transform.parent = transform;
+    }
+
+    /// <summary>
+    /// A point within the country's box around its position.
+    /// </summary>
+    public Vector3 GetRandomPositionInsideCountry()
+    {
+        Vector3 p = transform.position;
+        return new Vector3(p.x + CUtils.FloatRand(-0.5f, 0.5f) * size.x, p.y + CUtils.FloatRand(-0.5f, 0.5f) * size.y, p.z);
+    }
+
+    public Country GetCountry()
+    {
+        return country;
+    }
+}

@@ -1,0 +1,6 @@
+public class DynamicNewsItem
+{
+    public string id;
+
+    public string text;
+}

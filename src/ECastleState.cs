@@ -1,0 +1,6 @@
+public enum ECastleState
+{
+    CASTLE_NONE,
+    CASTLE_ALIVE,
+    CASTLE_DESTROYED
+}

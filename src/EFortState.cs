@@ -1,0 +1,5 @@
+public enum EFortState
+{
+    FORT_NONE,
+    FORT_DESTROYED
+}

@@ -1,0 +1,7 @@
+public enum EHudMode
+{
+    Neurax,
+    SendHorde,
+    AntiBiotics,
+    LaunchDrone
+}

@@ -1,0 +1,25 @@
+public enum ESteamControllerDigitalAction
+{
+    none,
+    main_back_deselect,
+    main_pan_up,
+    main_pan_down,
+    main_pan_left,
+    main_pan_right,
+    main_select,
+    disease_up,
+    disease_down,
+    disease_left,
+    disease_right,
+    disease_select,
+    world_up,
+    world_down,
+    world_left,
+    world_right,
+    world_select,
+    menu_up,
+    menu_down,
+    menu_left,
+    menu_right,
+    menu_select
+}

@@ -1,0 +1,7 @@
+public class GameEvent
+{
+    public enum EEventDiseaseType
+    {
+        STANDARD
+    }
+}

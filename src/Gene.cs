@@ -1,0 +1,4 @@
+public class Gene
+{
+    public string id;
+}

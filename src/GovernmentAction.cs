@@ -1,0 +1,7 @@
+public class GovernmentAction
+{
+    public enum EActionDiseaseType
+    {
+        STANDARD
+    }
+}

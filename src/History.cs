@@ -1,0 +1,6 @@
+/// <summary>
+/// An entry of a disease's evolution history.
+/// </summary>
+public class History
+{
+}

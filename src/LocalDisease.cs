@@ -1,0 +1,10 @@
+public class LocalDisease
+{
+    public long allInfected;
+
+    public float apeDeadPopulation;
+
+    public int consumeFlag;
+
+    public float localVampireActivity;
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker on a country, shown on, off, or faded.
+/// </summary>
+public class MapObject : ScaleObject
+{
+    protected CountryView country;
+
+    protected GameObject stateOn;
+
+    protected GameObject stateOff;
+
+    protected GameObject stateFaded;
+
+    protected bool isFaded;
+
+    protected float fadeTimer;
+
+    public void SetState(bool on)
+    {
+        if (stateOn)
+            stateOn.SetActive(on);
+        if (stateOff)
+            stateOff.SetActive(!on);
+    }
+
+    protected virtual void Update()
+    {
+    }
+
+    protected virtual void EnterFadedState()
+    {
+        isFaded = true;
+    }
+
+    protected virtual void ExitFadedState()
+    {
+        isFaded = false;
+    }
+}

@@ -1,0 +1,4 @@
+public class PetriDishSymptom
+{
+    public string id;
+}

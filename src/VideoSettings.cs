@@ -1,0 +1,6 @@
+public class VideoSettings
+{
+    public int windowWidth;
+
+    public int windowHeight;
+}

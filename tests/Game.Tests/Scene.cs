@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Builds objects as a scene would: the component's fields are set before it awakes.
+/// </summary>
+public abstract class Scene : IDisposable
+{
+    private readonly TextWriter console = Console.Out;
+    protected readonly StringWriter log = new StringWriter();
+
+    protected Scene()
+    {
+        Engine.Reset();
+        Console.SetOut(log);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+    }
+
+    protected static T Make<T>(Action<T> setup = null, GameObject on = null) where T : Component, new()
+    {
+        GameObject go = on ?? new GameObject(typeof(T).Name);
+        bool wasActive = go.activeSelf;
+        go.SetActive(false);
+        T component = go.AddComponent<T>();
+        setup?.Invoke(component);
+        go.SetActive(wasActive);
+        return component;
+    }
+}
