@@ -1,15 +1,16 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 public class ElvotixAnalytics
 {
     public static List<string> openedURLs = new List<string>();
 
     /// <summary>
-    /// Records the link and counts the visit; the page itself is opened by the platform.
+    /// Hands the link to the platform's browser; here it is recorded and logged.
     /// </summary>
     public static void OpenURL(string url)
     {
         openedURLs.Add(url);
-        Analytics.Event("Open URL", url);
+        Debug.Log("Open URL: " + url);
     }
 }
