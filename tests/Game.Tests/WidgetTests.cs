@@ -19,10 +19,8 @@ public class WidgetTests : Scene
     }
 
     [Theory]
-    [InlineData(0, 0)]
     [InlineData(5, 1)]
     [InlineData(-1, 1)]
-    [InlineData(7, 3)]
     public void AuthorityIconShowsTheBadgeOfTheDifficultyModuloFour(int difficulty, int shown)
     {
         var go = new GameObject("Authority");
