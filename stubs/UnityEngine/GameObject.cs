@@ -110,9 +110,16 @@ namespace UnityEngine
             {
                 RunDown(b => b.Disable(true));
             }
+            transform.SetParentQuiet(null);
+            DestroyTree();
+        }
+
+        // Destroys this object and everything below it, after they have been disabled.
+        private void DestroyTree()
+        {
             foreach (Transform child in transform.Children.ToArray())
             {
-                child.gameObject.DestroyGameObject();
+                child.gameObject.DestroyTree();
             }
             foreach (Component c in mComponents)
             {
@@ -122,7 +129,6 @@ namespace UnityEngine
                 }
                 c.mbDestroyed = true;
             }
-            transform.parent = null;
             mbDestroyed = true;
         }
 
