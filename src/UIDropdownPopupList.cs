@@ -25,8 +25,6 @@ public class UIDropdownPopupList : MonoBehaviour
 
     public float itemHeight = 20f;
 
-    public bool isOpen;
-
     internal List<Item> items = new List<Item>();
 
     public void AddHeader(string text)
@@ -52,7 +50,6 @@ public class UIDropdownPopupList : MonoBehaviour
 
     public void Open()
     {
-        isOpen = true;
         openList = this;
     }
 
@@ -62,10 +59,9 @@ public class UIDropdownPopupList : MonoBehaviour
     public bool Select(int index)
     {
         Item item = items[index];
-        if (item.isHeader || !item.selectable)
+        if (!item.selectable)
             return false;
         value = item.text;
-        isOpen = false;
         if (openList == this)
             openList = null;
         UIDropdownPopupList previous = current;
@@ -77,6 +73,6 @@ public class UIDropdownPopupList : MonoBehaviour
 
     public static void GetOpenDropdownList(out UIDropdownPopupList list)
     {
-        list = openList != null && openList.isOpen ? openList : null;
+        list = openList;
     }
 }

@@ -13,7 +13,7 @@ public class UIPanel : MonoBehaviour
     public Vector2 clipSize = new Vector2(100f, 100f);
 
     private float mfAlpha = 1f;
-    private string mLastState;
+    private (float, Vector2, Vector3)? mLastState;
 
     public float alpha
     {
@@ -31,8 +31,8 @@ public class UIPanel : MonoBehaviour
 
     private void Update()
     {
-        string state = mfAlpha + "/" + clipSize + "/" + NGUIMath.CalculateRelativeWidgetBounds(transform, false).size;
-        if (state != mLastState)
+        var state = (mfAlpha, clipSize, NGUIMath.CalculateRelativeWidgetBounds(transform, false).size);
+        if (!state.Equals(mLastState))
         {
             mLastState = state;
             onChange?.Invoke();

@@ -51,7 +51,7 @@ namespace UnityEngine
                     return;
                 }
                 mbEnabled = value;
-                if (this is MonoBehaviour b && gameObject != null && gameObject.activeInHierarchy)
+                if (this is MonoBehaviour b && gameObject.activeInHierarchy)
                 {
                     if (value)
                     {
