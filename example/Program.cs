@@ -1,39 +1,192 @@
-// The host's part: builds a small scene in code, as the engine would load it, and runs a few frames.
+// The host's part: builds the program's scene in code, as the engine would load it, runs frames and
+// acts as a user would (clicks by SendMessage, keys by Input), printing what the screens show.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
+
+/// <summary>
+/// The objects of the scene that the host acts on.
+/// </summary>
+public class GameScene
+{
+    public GameObject root;
+    public CActionManager actions;
+    public CSteamControllerManager controller;
+    public CUIManager ui;
+    public CMainMenuScreen mainMenu;
+    public CMainSubScreen mainSub;
+    public CMainNewSubScreen newGameSub;
+    public CMainOptionsSubScreen options;
+    public ButtonChooseSubScreen buttonNewGame;
+    public ButtonChooseScreen buttonSetup;
+    public CGSScreen gameSetup;
+    public CConfirmOverlay confirm;
+}
 
 public static class Program
 {
     public static void Main()
     {
-        Engine.Reset();
+        GameScene scene = BuildScene();
+        Engine.Step();
+        Print(scene);
 
-        GameObject managers = new GameObject("Managers");
-        managers.SetActive(false);
+        Console.WriteLine("> click New Game");
+        scene.buttonNewGame.SendMessage("OnClick");
+        Engine.Step();
+        Print(scene);
+
+        Console.WriteLine("> press Escape");
+        Input.SetKey(KeyCode.Escape, true);
+        Engine.Step();
+        Input.SetKey(KeyCode.Escape, false);
+        Engine.Step();
+        Print(scene);
+
+        Application.Quit();
+    }
+
+    private static void Print(GameScene scene)
+    {
+        IGameScreen screen = scene.ui.activeScreen;
+        var shown = new List<string>();
+        foreach (IGameSubScreen subScreen in screen.subScreens)
+        {
+            if (subScreen.isActive)
+                shown.Add(subScreen.name);
+        }
+        Console.WriteLine("Screen: " + screen.name + " [" + string.Join(", ", shown) + "]");
+    }
+
+    /// <summary>
+    /// Builds the scene as the engine loads it: every object with its fields wired before it awakes,
+    /// the screens hidden until Main shows one.
+    /// </summary>
+    public static GameScene BuildScene()
+    {
+        var scene = new GameScene();
+        scene.root = new GameObject("Scene");
+        scene.root.SetActive(false);
+
+        GameObject managers = Child("Managers", scene.root);
         COptionsManager options = managers.AddComponent<COptionsManager>();
         options.version = "1.0";
         Analytics analytics = managers.AddComponent<Analytics>();
         analytics.ga = managers.AddComponent<GoogleAnalytics>();
-        managers.SetActive(true);
+        scene.actions = managers.AddComponent<CActionManager>();
+        AddAction(scene.actions, "INPUT_CONTINUE", KeyCode.Return, ESteamControllerDigitalAction.menu_select);
+        AddAction(scene.actions, "INPUT_EXIT", KeyCode.Escape, ESteamControllerDigitalAction.none);
+        AddAction(scene.actions, "SC_INPUT_CHAT_MESSAGE", KeyCode.None, ESteamControllerDigitalAction.none);
+        scene.controller = managers.AddComponent<CSteamControllerManager>();
+        scene.controller.uiCamera = managers.AddComponent<Camera>();
+        scene.controller.bubbleCamera = scene.controller.uiCamera;
+        scene.controller.fakeCursor = Child("FakeCursor", managers).AddComponent<UITexture>();
+        scene.controller.joystickCursorCurve = new AnimationCurve();
+        scene.controller.actionSetScreenAssignments = new CSteamControllerManager.ActionSetScreenAssignment[0];
+        scene.controller.defaultActionSet = ESteamControllerActionSet.Menu;
+        scene.ui = managers.AddComponent<CUIManager>();
+        managers.AddComponent<Main>();
 
-        GameObject lobby = new GameObject("LobbyTipBar");
-        LobbyTipBarAnim tips = lobby.AddComponent<LobbyTipBarAnim>();
-        tips.textLabel = lobby.AddComponent<UILabel>();
+        scene.confirm = Child("Red_Confirm_Overlay", scene.root).AddComponent<CConfirmOverlay>();
+        scene.confirm.gameObject.SetActive(false);
+        scene.ui.overlays.Add(scene.confirm);
 
-        GameObject modes = new GameObject("GameModes");
-        modes.SetActive(false);
-        ListGameModeTypes modeList = modes.AddComponent<ListGameModeTypes>();
-        modeList.list = modes.AddComponent<UIDropdownPopupList>();
-        modes.SetActive(true);
+        // The main menu: its first sub-screen, and the new game sub-screen it leads to.
+        scene.mainMenu = Screen<CMainMenuScreen>("MainMenuScreen", scene);
+        scene.mainMenu.cureDLCUrl = "https://store.steampowered.com/app/0/";
+        scene.mainSub = SubScreen<CMainSubScreen>("Menu_Sub_Main", scene.mainMenu);
+        scene.mainMenu.initialSubScreens.Add(scene.mainSub);
+        scene.newGameSub = SubScreen<CMainNewSubScreen>("Menu_Sub_New", scene.mainMenu);
+        WireNewGame(scene.newGameSub);
+        scene.buttonNewGame = Child("Button_NewGame", scene.mainSub.gameObject).AddComponent<ButtonChooseSubScreen>();
+        scene.buttonNewGame.saveBreadcrumb = true;
+        scene.buttonNewGame.subScreens = new IGameSubScreen[] { scene.newGameSub };
+        scene.options = SubScreen<CMainOptionsSubScreen>("Main_Sub_Options", scene.mainMenu);
+        scene.options.resolutionList = Child("List_Resolutions", scene.options.gameObject).AddComponent<UIDropdownPopupList>();
+        GameObject setupButton = Child("Button_Setup", scene.mainSub.gameObject);
+        setupButton.AddComponent<UIButton>();
+        scene.buttonSetup = setupButton.AddComponent<ButtonChooseScreen>();
+        scene.buttonSetup.screenName = "GameSetupScreen";
+        scene.buttonSetup.saveBreadcrumb = true;
 
-        Console.WriteLine("Scene started");
-        Analytics.Event("MainMenu");
-        Engine.Step();
+        scene.gameSetup = Screen<CGSScreen>("GameSetupScreen", scene);
+        scene.gameSetup.initialSubScreens.Add(SubScreen<IGameSubScreen>("GS_Sub_Main", scene.gameSetup));
 
-        tips.Init(IGame.GameType.VersusMP);
-        Console.WriteLine("Lobby tip: " + tips.textLabel.text);
+        scene.root.SetActive(true);
+        return scene;
+    }
 
-        modeList.list.Select(0);
-        Console.WriteLine("Game mode chosen: " + modeList.list.value);
+    private static void WireNewGame(CMainNewSubScreen sub)
+    {
+        GameObject go = sub.gameObject;
+        sub.buttonBack = Child("Button_Back", go).AddComponent<UIButton>();
+        sub.buttonClassic = Toggle("Toggle_Classic", go);
+        sub.buttonSpeed = Toggle("Toggle_SpeedRun", go);
+        sub.buttonOfficial = Toggle("Toggle_Official", go);
+        sub.buttonCustom = Toggle("Toggle_Custom", go);
+        sub.buttonTutorial = Toggle("Toggle_Tutorial", go);
+        sub.buttonCure = Toggle("Toggle_Cure", go);
+        sub.buttonStart = Child("Button_Start", go).AddComponent<UIButton>();
+        sub.buttonStartTutorial = Child("Button_StartTutorial", go).AddComponent<UIButton>();
+        sub.standardPanel = Child("Panel_Standard", go);
+        sub.textTypeTitle = Child("Title", sub.standardPanel).AddComponent<UILabel>();
+        sub.textTypeDescription = Child("Description", sub.standardPanel).AddComponent<UILabel>();
+        sub.spriteTypeImage = Child("Image", sub.standardPanel).AddComponent<UISprite>();
+        sub.spriteTypeGlow = Child("Glow", sub.standardPanel).AddComponent<UISprite>();
+        sub.curePanel = Child("Panel_Cure", go);
+        sub.buttonStartCure = Child("Button_StartCure", sub.curePanel).AddComponent<UIButton>();
+        sub.buttonStartCureTutorial = Child("Button_StartCureTutorial", sub.curePanel).AddComponent<UIButton>();
+        sub.cureStartButtonText = Child("Label", sub.buttonStartCure.gameObject).AddComponent<UILabel>();
+        sub.textTypeTitleCure = Child("Title", sub.curePanel).AddComponent<UILabel>();
+        sub.textTypeDescriptionCure = Child("Description", sub.curePanel).AddComponent<UILabel>();
+        sub.spriteTypeImageCure = Child("Image", sub.curePanel).AddComponent<UISprite>();
+        sub.spriteTypeGlowCure = Child("Glow", sub.curePanel).AddComponent<UISprite>();
+        sub.menuTitleText = Child("MenuTitle", go).AddComponent<UILabelAutotranslate>();
+    }
+
+    private static void AddAction(CActionManager actions, string name, KeyCode key, ESteamControllerDigitalAction button)
+    {
+        actions.mAction.Add(name);
+        actions.mActionLoc.Add(name);
+        actions.mActionContext.Add(CActionManager.Context.Global);
+        actions.mActions1.Add(key);
+        actions.mActions2.Add(KeyCode.None);
+        actions.mActions3.Add(button);
+        actions.mActions4.Add(ESteamControllerDigitalAction.none);
+        actions.mActions5.Add(ESteamControllerDigitalAction.none);
+        actions.mActions6.Add(ESteamControllerDigitalAction.none);
+    }
+
+    private static GameObject Child(string name, GameObject parent)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    private static UIToggle Toggle(string name, GameObject parent)
+    {
+        GameObject go = Child(name, parent);
+        go.AddComponent<UIImageButton>();
+        return go.AddComponent<UIToggle>();
+    }
+
+    private static T Screen<T>(string name, GameScene scene) where T : IGameScreen, new()
+    {
+        GameObject go = Child(name, scene.root);
+        go.SetActive(false);
+        go.AddComponent<UIPanel>();
+        T screen = go.AddComponent<T>();
+        scene.ui.screens.Add(screen);
+        return screen;
+    }
+
+    private static T SubScreen<T>(string name, IGameScreen screen) where T : IGameSubScreen, new()
+    {
+        GameObject go = Child(name, screen.gameObject);
+        go.AddComponent<UIPanel>();
+        T subScreen = go.AddComponent<T>();
+        screen.subScreens.Add(subScreen);
+        return subScreen;
     }
 }

@@ -24,6 +24,8 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
         }
 
+        internal static List<MonoBehaviour> Live() => mBehaviours.FindAll(b => b.IsLive);
+
         /// <summary>Runs one frame of the given length.</summary>
         public static void Step(float deltaTime = 1f / 60f)
         {
@@ -31,7 +33,7 @@ namespace UnityEngine
             Time.time += deltaTime;
             Time.frameCount++;
             mbInFrame = true;
-            var live = mBehaviours.FindAll(b => b.IsLive);
+            var live = Live();
             foreach (MonoBehaviour b in live)
             {
                 if (!b.mbStarted && b.IsLive)
@@ -114,6 +116,18 @@ namespace UnityEngine
             }
             co.mbDone = true;
             co.mOwner.mCoroutines.Remove(co);
+        }
+    }
+
+    public static class Application
+    {
+        /// <summary>Ends the program: every live behaviour hears OnApplicationQuit, as the engine sends it.</summary>
+        public static void Quit()
+        {
+            foreach (MonoBehaviour b in Engine.Live())
+            {
+                b.Call("OnApplicationQuit");
+            }
         }
     }
 

@@ -10,7 +10,7 @@ namespace UnityEngine
         None,
         B, C, F, G, H, J, V, Y,
         Alpha1, Alpha2, Alpha3, Alpha4,
-        Escape, LeftArrow, RightArrow
+        Escape, Return, LeftArrow, RightArrow, UpArrow, DownArrow
     }
 
     public static class Input

@@ -16,6 +16,7 @@ public abstract class Scene : IDisposable
     protected Scene()
     {
         Engine.Reset();
+        Steamworks.SteamController.Shutdown();
         Console.SetOut(log);
     }
 

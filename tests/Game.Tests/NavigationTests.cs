@@ -1,0 +1,91 @@
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+public class NavigationTests : Scene
+{
+    private readonly GameScene scene;
+
+    public NavigationTests()
+    {
+        CGameManager.gameType = IGame.GameType.Invalid;
+        scene = Program.BuildScene();
+        Engine.Step();
+    }
+
+    protected static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+        Engine.Step();
+    }
+
+    [Fact]
+    public void MainStartsTheManagersShowsTheMainMenuAndStopsTheControllerOnQuit()
+    {
+        Assert.Same(scene.mainMenu, scene.ui.activeScreen);
+        Assert.True(scene.mainSub.isActive);
+        Assert.False(scene.newGameSub.isActive);
+        Assert.False(scene.gameSetup.gameObject.activeSelf);
+
+        SteamController.Connect(true);
+        SteamController.SetDigitalAction("menu_select", true);
+        Engine.Step();
+        Assert.True(scene.controller.GetAction(ESteamControllerDigitalAction.menu_select));
+
+        Application.Quit();
+        Engine.Step();
+        Assert.False(scene.controller.GetAction(ESteamControllerDigitalAction.menu_select));
+    }
+
+    [Fact]
+    public void ASubScreenButtonSavesTheBreadcrumbAndExitReturnsToIt()
+    {
+        scene.buttonNewGame.SendMessage("OnClick");
+        Engine.Step();
+        Assert.True(scene.newGameSub.isActive);
+        Assert.False(scene.mainSub.isActive);
+
+        Press(KeyCode.Escape);
+        Assert.True(scene.mainSub.isActive);
+        Assert.False(scene.newGameSub.isActive);
+
+        // No breadcrumb is left: Back changes nothing.
+        Press(KeyCode.Escape);
+        Assert.True(scene.mainSub.isActive);
+    }
+
+    [Fact]
+    public void AScreenButtonSwitchesScreenAndBackRestoresTheSubScreensThatWereShowing()
+    {
+        scene.buttonNewGame.SendMessage("OnClick");
+        Engine.Step();
+        scene.buttonSetup.SendMessage("OnClick");
+        Assert.Same(scene.gameSetup, scene.ui.activeScreen);
+        Assert.False(scene.mainMenu.gameObject.activeSelf);
+
+        Press(KeyCode.Escape);
+        Assert.Same(scene.mainMenu, scene.ui.activeScreen);
+        Assert.True(scene.newGameSub.isActive);
+        Assert.False(scene.mainSub.isActive);
+    }
+
+    [Fact]
+    public void ADisabledScreenButtonAndBackUnderTheConfirmOverlayDoNothing()
+    {
+        scene.buttonSetup.GetComponent<UIButton>().isEnabled = false;
+        scene.buttonSetup.SendMessage("OnClick");
+        Assert.Same(scene.mainMenu, scene.ui.activeScreen);
+
+        scene.buttonNewGame.SendMessage("OnClick");
+        Engine.Step();
+        scene.confirm.gameObject.SetActive(true);
+        Press(KeyCode.Escape);
+        Assert.True(scene.newGameSub.isActive);
+
+        scene.confirm.gameObject.SetActive(false);
+        Press(KeyCode.Escape);
+        Assert.True(scene.mainSub.isActive);
+    }
+}
