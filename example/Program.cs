@@ -21,6 +21,7 @@ public class GameScene
     public ButtonChooseScreen buttonSetup;
     public CGSScreen gameSetup;
     public CConfirmOverlay confirm;
+    public List<CountryView> countries = new List<CountryView>();
 }
 
 public static class Program
@@ -42,6 +43,29 @@ public static class Program
         Input.SetKey(KeyCode.Escape, false);
         Engine.Step();
         Print(scene);
+
+        Console.WriteLine("> click New Game, then Start with Classic chosen");
+        scene.buttonNewGame.SendMessage("OnClick");
+        Engine.Step();
+        scene.newGameSub.buttonStart.SendMessage("OnClick");
+        Print(scene);
+
+        CountryView nexus = scene.countries[0];
+        Console.WriteLine("> choose " + nexus.countryId + " as the nexus, then play four days");
+        CCountrySelect.instance.CountrySelected(nexus, nexus.transform.position);
+        for (int i = 0; i <= 4 * 60; i++)
+        {
+            Engine.Step();
+        }
+        foreach (Country country in World.instance.countries)
+        {
+            Console.WriteLine("  " + country.name + ": " + country.totalInfected + " infected, " + country.deadPopulation + " dead");
+        }
+        foreach (IGame.NewsItem item in World.instance.news)
+        {
+            Console.WriteLine("  News, day " + item.turn + ": " + item.headline.text);
+        }
+        Console.WriteLine("Day " + World.instance.DiseaseTurn + ", " + CGameManager.GetDisplayDate());
 
         Application.Quit();
     }
@@ -111,6 +135,17 @@ public static class Program
 
         scene.gameSetup = Screen<CGSScreen>("GameSetupScreen", scene);
         scene.gameSetup.initialSubScreens.Add(SubScreen<IGameSubScreen>("GS_Sub_Main", scene.gameSetup));
+
+        // The map: a view for each country of the world data.
+        GameObject map = Child("Map", scene.root);
+        string[] ids = { "china", "india", "usa", "brazil", "uk", "egypt" };
+        for (int i = 0; i < ids.Length; i++)
+        {
+            CountryView view = Child("Country_" + ids[i], map).AddComponent<CountryView>();
+            view.countryId = ids[i];
+            view.transform.localPosition = new Vector3(i * 2f, 0f, 0f);
+            scene.countries.Add(view);
+        }
 
         scene.root.SetActive(true);
         return scene;

@@ -15,9 +15,15 @@ public class CCountrySelect
         bonusDNACountry = country;
     }
 
+    /// <summary>
+    /// The chosen country becomes the local disease's nexus and the game begins.
+    /// </summary>
     public void CountrySelected(CountryView country, Vector3 position)
     {
         selectedCountry = country;
         selectedPosition = position;
+        World.instance.SetNexus(CNetworkManager.network.LocalPlayerInfo.disease, country.GetCountry());
+        World.instance.StartSimulation();
+        CGameManager.game.CurrentGameState = IGame.GameState.InGame;
     }
 }

@@ -25,10 +25,27 @@ public class CGameManager
 
     public static List<ScenarioInformation> OfficialScenarios { get; } = new List<ScenarioInformation>();
 
+    /// <summary>
+    /// A game of the current type on a world made from the data files (or the scenario's countries
+    /// and routes), with the local player's disease; then the set-up screen is shown.
+    /// </summary>
     public static void CreateGame(Scenario scenario, Disease.EDiseaseType diseaseType)
     {
         game = new IGame(scenario, diseaseType);
+        World world = World.Initialise(new GameWorld(), scenario, DataImporter.ReadData("World/Countries.txt"), DataImporter.ReadData("World/Routes.txt"), DataImporter.ReadData("World/CountryOrder.txt"), DataImporter.ReadData("World/Symptoms.txt"));
+        world.LoadEvents();
+        world.LoadGovernmentActions(DataImporter.ReadData("World/GovernmentActions.txt"), GovernmentAction.EActionDiseaseType.STANDARD);
+        world.LoadDynamicNews(DataImporter.ReadData("World/DynamicNews.txt"));
+        Disease disease = world.CreateDisease();
+        disease.diseaseType = diseaseType;
+        disease.name = GetDiseaseNameLoc(diseaseType);
+        world.AddDisease(disease);
+        game.diseases.Add(disease);
+        CNetworkManager.network.LocalPlayerInfo.disease = disease;
+        CCountrySelect.instance = new CCountrySelect();
         Debug.Log("Game created: " + gameType + " " + diseaseType + (scenario == null ? "" : " " + scenario.scenarioInformation.id));
+        if (CUIManager.instance)
+            CUIManager.instance.SetActiveScreen("GameSetupScreen");
     }
 
     public static ScenarioInformation GetOfficialScenario(string id)

@@ -1,6 +1,6 @@
 public class CNetworkManager
 {
-    public static CNetworkManager network;
+    public static CNetworkManager network = new CNetworkManager();
 
-    public IPlayerInfo LocalPlayerInfo { get; set; }
+    public IPlayerInfo LocalPlayerInfo { get; set; } = new CPlayerInfoSteam { steamID = Steamworks.SteamUser.GetSteamID() };
 }

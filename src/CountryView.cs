@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// A country on the map, with the markers attached to it.
+/// A country on the map, with the markers attached to it; it shows the world's country of its id.
 /// </summary>
 public class CountryView : MonoBehaviour
 {
-    public Country country;
+    public string countryId;
 
     public Vector3 size = new Vector3(1f, 1f, 0f);
 
@@ -52,6 +52,6 @@ public class CountryView : MonoBehaviour
 
     public Country GetCountry()
     {
-        return country;
+        return World.instance == null ? null : World.instance.GetCountry(countryId);
     }
 }

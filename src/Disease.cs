@@ -61,8 +61,12 @@ public class Disease
 
     public List<BonusIcon> hiddenBonusIcons = new List<BonusIcon>();
 
+    /// <summary>
+    /// Starts with the technologies of the data file, none evolved.
+    /// </summary>
     public void Initialise()
     {
+        technologies = DataImporter.ImportTechnologies(DataImporter.ReadData("World/Technologies.txt"));
     }
 
     public void SetNexus(Country country)
@@ -82,12 +86,22 @@ public class Disease
 
     public long GetCurrentTotalKilled()
     {
-        return 0;
+        long total = 0L;
+        foreach (Country country in World.instance.countries)
+        {
+            total += GetLocalDisease(country).deadPopulation;
+        }
+        return total;
     }
 
     public long GetCurrentTotalControlledInfected()
     {
-        return 0;
+        long total = 0L;
+        foreach (Country country in World.instance.countries)
+        {
+            total += GetLocalDisease(country).allInfected;
+        }
+        return total;
     }
 
     public void OnBonusIconClicked(BonusIcon bonusIcon)
@@ -100,24 +114,44 @@ public class Disease
         hiddenBonusIcons.Add(bonusIcon);
     }
 
+    /// <summary>
+    /// Only another disease's icon can be stolen, and only in a versus game.
+    /// </summary>
     public bool CanSteal(BonusIcon bonusIcon)
     {
-        return false;
+        return bonusIcon.disease != this && CGameManager.gameType == IGame.GameType.VersusMP;
     }
 
     public void StealBonusIcon(BonusIcon bonusIcon)
     {
         bonusIcon.disease = this;
+        clickedBonusIcons.Add(bonusIcon);
     }
 
+    /// <summary>
+    /// Evolves one technology not yet evolved, chosen at random among the given ids (any when none
+    /// are given); null when there is none left.
+    /// </summary>
     public Technology EvolveRandomTech(string[] randomTech)
     {
-        return null;
+        Technology tech = RandomTech(t => !t.evolved && (randomTech == null || System.Array.IndexOf(randomTech, t.id) >= 0));
+        if (tech != null)
+            tech.evolved = true;
+        return tech;
     }
 
     public Technology DeEvolveRandomTech()
     {
-        return null;
+        Technology tech = RandomTech(t => t.evolved);
+        if (tech != null)
+            tech.evolved = false;
+        return tech;
+    }
+
+    private Technology RandomTech(System.Predicate<Technology> match)
+    {
+        List<Technology> candidates = technologies.FindAll(match);
+        return candidates.Count == 0 ? null : candidates[UnityEngine.Random.Range(0, candidates.Count)];
     }
 
     public Technology GetTechnology(string techId)

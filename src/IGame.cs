@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// The game in progress: its type, state and speed, and what the map hands back to it.
@@ -81,6 +82,11 @@ public class IGame
 
     public Dictionary<EAbilityType, ActiveAbility> Abilities { get; } = new Dictionary<EAbilityType, ActiveAbility>();
 
+    /// <summary>The game time, in seconds at normal speed, of one day.</summary>
+    public const float DAY_LENGTH = 1f;
+
+    private float mfDayTime;
+
     public IGame(Scenario scenario, Disease.EDiseaseType diseaseType)
     {
         this.scenario = scenario;
@@ -89,31 +95,55 @@ public class IGame
 
     public Disease GetMyDisease()
     {
-        return diseases.Count > 0 ? diseases[0] : null;
+        return CNetworkManager.network.LocalPlayerInfo.disease;
     }
 
     public Disease GetTheirDisease()
     {
-        return diseases.Count > 1 ? diseases[1] : null;
+        return diseases.Count == 2 ? diseases.Find(d => d != GetMyDisease()) : null;
+    }
+
+    /// <summary>
+    /// Runs each frame: while the game is in progress, game time runs at the game's speed (none
+    /// while paused), and each whole day plays a turn and then its events.
+    /// </summary>
+    public void Update(float deltaTime)
+    {
+        DeltaGameTime = CurrentGameState == GameState.InGame ? deltaTime * (int)ActualSpeed : 0f;
+        mfDayTime += DeltaGameTime;
+        while (mfDayTime >= DAY_LENGTH)
+        {
+            mfDayTime -= DAY_LENGTH;
+            World.instance.GameUpdate();
+            World.instance.EventUpdate();
+        }
     }
 
     public void ClickBonusIcon(BonusIcon bonusIcon)
     {
         clickedBonusIcons.Add(bonusIcon);
+        World.instance.ClickBonusIcon(bonusIcon, GetMyDisease());
     }
 
+    /// <summary>
+    /// Asks the map to hide the bubble of this icon.
+    /// </summary>
     public void StartHideBonusIcon(BonusIcon bonusIcon)
     {
-        bonusIcon.disableAutoHide = false;
+        BonusObject bubble = CInterfaceManager.instance ? CInterfaceManager.instance.mpBonuses.Find(b => b && b.mpBonus == bonusIcon) : null;
+        if (bubble)
+            bubble.startHide = true;
     }
 
     public void HideBonusIcon(BonusIcon bonusIcon)
     {
         hiddenBonusIcons.Add(bonusIcon);
+        World.instance.HideBonusIcon(bonusIcon);
     }
 
-    public void VehicleArrived(Vehicle vehicle, object unknown)
+    public void VehicleArrived(Vehicle vehicle, int? presetInt)
     {
         arrivedVehicles.Add(vehicle);
+        World.instance.VehicleArrived(vehicle, presetInt ?? -1);
     }
 }

@@ -2,6 +2,12 @@ public class LocalDisease
 {
     public long allInfected;
 
+    public long deadPopulation;
+
+    public long zombiePopulation;
+
+    public long apeInfectedPopulation;
+
     public float apeDeadPopulation;
 
     public int consumeFlag;

@@ -21,6 +21,14 @@ public class Main : MonoBehaviour
         CUIManager.instance.SetActiveScreen("MainMenuScreen");
     }
 
+    private void Update()
+    {
+        if (CGameManager.game != null)
+        {
+            CGameManager.game.Update(Time.deltaTime);
+        }
+    }
+
     private void OnApplicationQuit()
     {
         CSteamControllerManager.instance.Terminate();

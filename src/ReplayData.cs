@@ -6,7 +6,8 @@ public class ReplayData
     {
         VEHICLE_ARRIVED,
         DRONE_CIRCLE,
-        DRONE_DESTROYED
+        DRONE_DESTROYED,
+        ACTIVE_ABILITY
     }
 
     public class ReplayEvent

@@ -10,6 +10,8 @@ public class Technology
 
     public bool isPreEvolved;
 
+    public bool evolved;
+
     public Texture customGraphic;
 
     public Texture customOverlay;

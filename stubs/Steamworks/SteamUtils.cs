@@ -101,6 +101,12 @@ namespace Steamworks
         }
     }
 
+    /// <summary>The signed-in user: one fixed local account.</summary>
+    public static class SteamUser
+    {
+        public static CSteamID GetSteamID() => new CSteamID(1);
+    }
+
     public static class SteamUserStats
     {
         private static readonly Dictionary<string, int> mStats = new Dictionary<string, int>();
