@@ -134,3 +134,204 @@ public class WorldTests : Scene
         return disease;
     }
 }
+
+public class WorldVehicleTests : Scene
+{
+    private readonly World world;
+    private readonly Disease mine;
+
+    public WorldVehicleTests()
+    {
+        CGameManager.gameType = IGame.GameType.Classic;
+        CGameManager.CreateGame(null, Disease.EDiseaseType.BACTERIA);
+        world = World.instance;
+        mine = CGameManager.game.GetMyDisease();
+    }
+
+    private Vehicle Horde(Country from, long apes)
+    {
+        var horde = new Vehicle { type = Vehicle.EVehicleType.ZombieHorde, currentCountry = from, apes = new[] { apes }, apesStashed = new long[1], apesEnteringDead = new float[1], apesHordeRatio = new[] { 0.5f } };
+        world.TrackHorde(horde);
+        return horde;
+    }
+
+    [Fact]
+    public void AnArrivingVehicleBringsItsDiseaseAndIsRecordedForTheReplay()
+    {
+        Country uk = world.GetCountry("uk");
+        var boat = new Vehicle { type = Vehicle.EVehicleType.Boat, source = world.GetCountry("usa"), destination = uk, actingDisease = mine };
+        world.AddVehicle(boat);
+
+        CGameManager.game.VehicleArrived(boat, null);
+
+        Assert.True(boat.destroyed);
+        Assert.Equal(1L, uk.totalInfected);
+        ReplayData.ReplayEvent recorded = Assert.Single(CGameManager.game.ReplayData.events);
+        Assert.Equal(ReplayData.ReplayEventType.VEHICLE_ARRIVED, recorded.type);
+        Assert.Equal(boat.id, recorded.id);
+    }
+
+    [Fact]
+    public void MiniFortsAndReplaysLeaveNoRecord()
+    {
+        Country uk = world.GetCountry("uk");
+        world.VehicleArrived(new Vehicle { subType = Vehicle.EVehicleSubType.MiniFort, destination = uk });
+        CGameManager.game.IsReplayActive = true;
+        world.VehicleArrived(new Vehicle { destination = uk });
+        Assert.Empty(CGameManager.game.ReplayData.events);
+    }
+
+    [Fact]
+    public void OnlyHordesAndLabPlanesAreTracked()
+    {
+        world.TrackHorde(new Vehicle { type = Vehicle.EVehicleType.Boat });
+        world.TrackLabPlane(new Vehicle { type = Vehicle.EVehicleType.Airplane });
+        var plane = new Vehicle { type = Vehicle.EVehicleType.Airplane, subType = Vehicle.EVehicleSubType.ApeLabPlane };
+        world.TrackLabPlane(plane);
+        Vehicle horde = Horde(world.GetCountry("uk"), 10);
+
+        Assert.Same(horde, world.GetHordeFromCountry(world.GetCountry("uk")));
+        Assert.Same(plane, Assert.Single(world.trackedLabPlanes));
+        Assert.Single(world.trackedHordes);
+    }
+
+    [Fact]
+    public void AHordeLeavesIntoTheStashAndIsReleasedIntoTheNextCountry()
+    {
+        Country uk = world.GetCountry("uk"), egypt = world.GetCountry("egypt");
+        Vehicle horde = Horde(uk, 100);
+        uk.TransferPopulation(100, global::Country.EPopulationType.NONE, mine, global::Country.EPopulationType.APE_INFECTED);
+        uk.TransferPopulation(20, global::Country.EPopulationType.NONE, mine, global::Country.EPopulationType.APE_DEAD);
+
+        world.ChangeApeHordeCountry(horde, uk, null);
+        Assert.Equal(90L, horde.apes[0]);
+        Assert.Equal(90L, mine.apeHordeStash);
+        Assert.Equal(10L, mine.GetLocalDisease(uk).apeInfectedPopulation);
+
+        world.ChangeApeHordeCountry(horde, null, egypt);
+        Assert.Equal(90L, mine.GetLocalDisease(egypt).apeInfectedPopulation);
+        Assert.Equal(0L, mine.apeHordeStash);
+        Assert.Equal(0L, horde.apesStashed[0]);
+    }
+
+    [Fact]
+    public void AHordeKilledBetweenCountriesTurnsAtMostTheStashIntoApeDeaths()
+    {
+        Country uk = world.GetCountry("uk");
+        Vehicle horde = Horde(null, 50);
+        horde.lastHordeCountry = uk;
+        mine.apeHordeStash = 30;
+
+        world.HordeKilled(horde);
+
+        Assert.Equal(30f, mine.GetLocalDisease(uk).apeDeadPopulation);
+        Assert.Equal(0L, mine.apeHordeStash);
+        Assert.Empty(world.trackedHordes);
+    }
+
+    [Fact]
+    public void ADroneCirclesIsDestroyedAndRaisesItsThreshold()
+    {
+        Country uk = world.GetCountry("uk");
+        var drone = new Vehicle { destination = uk, actingDisease = mine };
+        mine.GetLocalDisease(uk).consumeFlag = 1;
+        mine.droneThreshold = 100;
+
+        world.DroneStartCircling(drone);
+        world.DroneDestroyed(drone);
+        world.ResetDroneData(drone);
+
+        Assert.Equal(Vehicle.EVehicleSubType.TargetingDrone_Circular, drone.subType);
+        Assert.Equal(0, mine.GetLocalDisease(uk).consumeFlag);
+        Assert.Equal(15f, mine.GetLocalDisease(uk).localVampireActivity);
+        Assert.Equal(104, mine.droneThreshold);
+        Assert.Equal(2, CGameManager.game.ReplayData.events.Count);
+    }
+}
+
+public class WorldBonusTests : Scene
+{
+    private readonly World world;
+    private readonly Disease mine;
+    private readonly Disease theirs;
+
+    public WorldBonusTests()
+    {
+        CGameManager.gameType = IGame.GameType.VersusMP;
+        CGameManager.CreateGame(null, Disease.EDiseaseType.BACTERIA);
+        world = World.instance;
+        mine = CGameManager.game.GetMyDisease();
+        theirs = world.CreateDisease();
+        world.AddDisease(theirs);
+        CGameManager.game.diseases.Add(theirs);
+    }
+
+    [Fact]
+    public void TheOwnerCollectsACoopIconGoesToItsOwnerAndAVersusIconCanBeStolen()
+    {
+        Assert.Same(theirs, CGameManager.game.GetTheirDisease());
+        var own = new BonusIcon(mine, world.GetCountry("uk"), BonusIcon.EBonusIconType.NEURAX);
+        var stolen = new BonusIcon(theirs, world.GetCountry("uk"), BonusIcon.EBonusIconType.NEURAX);
+        CGameManager.game.ClickBonusIcon(own);
+        CGameManager.game.ClickBonusIcon(stolen);
+        Assert.Equal(new[] { own, stolen }, mine.clickedBonusIcons);
+        Assert.Same(mine, stolen.disease);
+
+        CGameManager.gameType = IGame.GameType.CoopMP;
+        var shared = new BonusIcon(theirs, world.GetCountry("uk"), BonusIcon.EBonusIconType.NEURAX);
+        Assert.True(world.ClickBonusIcon(shared, mine));
+        Assert.Same(shared, Assert.Single(theirs.clickedBonusIcons));
+
+        CGameManager.gameType = IGame.GameType.Classic;
+        Assert.False(world.ClickBonusIcon(new BonusIcon(theirs, null, BonusIcon.EBonusIconType.NEURAX), mine));
+
+        CGameManager.game.HideBonusIcon(shared);
+        Assert.Same(shared, Assert.Single(theirs.hiddenBonusIcons));
+    }
+
+    [Fact]
+    public void AchievementsAreHeldBackInTheCureTutorial()
+    {
+        CGameManager.gameType = IGame.GameType.CureTutorial;
+        world.AddAchievement(EAchievement.none);
+        Assert.Empty(world.achievements);
+        CGameManager.gameType = IGame.GameType.Classic;
+        world.AddAchievement(EAchievement.none);
+        Assert.Single(world.achievements);
+    }
+
+    [Fact]
+    public void DestroyedFortsMoveFromTheFortListToTheDestroyedList()
+    {
+        Country uk = world.GetCountry("uk"), egypt = world.GetCountry("egypt");
+        world.AddFort(uk);
+        world.AddFort(egypt);
+        uk.fortState = EFortState.FORT_DESTROYED;
+
+        world.GameUpdate();
+
+        Assert.Equal(new[] { egypt }, world.fortCountries);
+        Assert.Equal(new[] { uk }, world.GetDestroyedForts());
+        Assert.Equal(new[] { uk, egypt }, world.GetCreatedForts());
+    }
+
+    [Fact]
+    public void AMutationShowsAPopupForTheLocalPlayerOnlyInMultiplayer()
+    {
+        world.EvolveRandomTech(theirs, null, null);
+        Assert.Empty(world.popupMessages);
+        world.EvolveRandomTech(mine, new[] { "cough" }, null);
+        PopupMessage popup = Assert.Single(world.popupMessages);
+        Assert.Equal("Mp_popup_disease", popup.image);
+        Assert.True(mine.GetTechnology("cough").evolved);
+        Assert.Null(mine.EvolveRandomTech(new[] { "cough" }));
+
+        world.DeEvolveRandomTech(mine);
+        Assert.Equal(PopupMessage.PopupType.Warning, world.popupMessages[1].type);
+        Assert.False(mine.GetTechnology("cough").evolved);
+
+        CGameManager.gameType = IGame.GameType.Classic;
+        world.EvolveRandomTech(theirs, null, null);
+        Assert.Equal("popup_disease", world.popupMessages[2].image);
+    }
+}
