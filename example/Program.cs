@@ -16,6 +16,7 @@ public class GameScene
     public CMainMenuScreen mainMenu;
     public CMainSubScreen mainSub;
     public CMainNewSubScreen newGameSub;
+    public CMainOfficialSubScreen officialSub;
     public CMainOptionsSubScreen options;
     public ButtonChooseSubScreen buttonNewGame;
     public ButtonChooseScreen buttonSetup;
@@ -38,10 +39,7 @@ public static class Program
         Print(scene);
 
         Console.WriteLine("> press Escape");
-        Input.SetKey(KeyCode.Escape, true);
-        Engine.Step();
-        Input.SetKey(KeyCode.Escape, false);
-        Engine.Step();
+        Press(KeyCode.Escape);
         Print(scene);
 
         Console.WriteLine("> click New Game, then Start with Classic chosen");
@@ -67,7 +65,48 @@ public static class Program
         }
         Console.WriteLine("Day " + World.instance.DiseaseTurn + ", " + CGameManager.GetDisplayDate());
 
+        Console.WriteLine("> press Escape, choose Official and Start");
+        Press(KeyCode.Escape);
+        scene.newGameSub.buttonOfficial.SendMessage("OnClick");
+        scene.newGameSub.buttonStart.SendMessage("OnClick");
+        Engine.Step();
+        Print(scene);
+        CMainOfficialSubScreen official = scene.officialSub;
+        foreach (UITable table in new[] { official.scenarioUnlockedTable, official.scenarioLockedTable })
+        {
+            foreach (Transform child in table.children)
+            {
+                ScenarioButton button = child.GetComponent<ScenarioButton>();
+                Console.WriteLine("  " + button.title.text + (button.IsLocked ? " (locked)" : ""));
+            }
+        }
+        Console.WriteLine("Progress: " + official.progressLabel.text + ", selected: " + official.textTypeTitle.text);
+        Console.WriteLine("> press Down");
+        Press(KeyCode.DownArrow);
+        Console.WriteLine("Selected: " + official.textTypeTitle.text + ", Continue shown: " + official.scenarioContinue.gameObject.activeSelf);
+        Console.WriteLine("> press Up, click Continue");
+        Press(KeyCode.UpArrow);
+        official.scenarioContinue.SendMessage("OnClick");
+        Engine.Step();
+        Print(scene);
+
+        Console.WriteLine("> press Escape twice, choose Cure and Start");
+        Press(KeyCode.Escape);
+        Press(KeyCode.Escape);
+        scene.newGameSub.buttonCure.SendMessage("OnClick");
+        Console.WriteLine("Start button: " + scene.newGameSub.cureStartButtonText.text);
+        scene.newGameSub.buttonStartCure.SendMessage("OnClick");
+        Print(scene);
+
         Application.Quit();
+    }
+
+    private static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+        Engine.Step();
     }
 
     private static void Print(GameScene scene)
@@ -101,6 +140,8 @@ public static class Program
         AddAction(scene.actions, "INPUT_CONTINUE", KeyCode.Return, ESteamControllerDigitalAction.menu_select);
         AddAction(scene.actions, "INPUT_EXIT", KeyCode.Escape, ESteamControllerDigitalAction.none);
         AddAction(scene.actions, "SC_INPUT_CHAT_MESSAGE", KeyCode.None, ESteamControllerDigitalAction.none);
+        AddAction(scene.actions, "INPUT_UP", KeyCode.UpArrow, ESteamControllerDigitalAction.menu_up);
+        AddAction(scene.actions, "INPUT_DOWN", KeyCode.DownArrow, ESteamControllerDigitalAction.menu_down);
         scene.controller = managers.AddComponent<CSteamControllerManager>();
         scene.controller.uiCamera = managers.AddComponent<Camera>();
         scene.controller.bubbleCamera = scene.controller.uiCamera;
@@ -122,6 +163,10 @@ public static class Program
         scene.mainMenu.initialSubScreens.Add(scene.mainSub);
         scene.newGameSub = SubScreen<CMainNewSubScreen>("Menu_Sub_New", scene.mainMenu);
         WireNewGame(scene.newGameSub);
+        scene.officialSub = SubScreen<CMainOfficialSubScreen>("Menu_Sub_Official", scene.mainMenu);
+        WireOfficial(scene.officialSub);
+        SubScreen<CMainSubScreen>("Menu_Sub_Speedrun", scene.mainMenu);
+        SubScreen<CMainSubScreen>("Menu_Sub_Custom", scene.mainMenu);
         scene.buttonNewGame = Child("Button_NewGame", scene.mainSub.gameObject).AddComponent<ButtonChooseSubScreen>();
         scene.buttonNewGame.saveBreadcrumb = true;
         scene.buttonNewGame.subScreens = new IGameSubScreen[] { scene.newGameSub };
@@ -155,12 +200,12 @@ public static class Program
     {
         GameObject go = sub.gameObject;
         sub.buttonBack = Child("Button_Back", go).AddComponent<UIButton>();
-        sub.buttonClassic = Toggle("Toggle_Classic", go);
-        sub.buttonSpeed = Toggle("Toggle_SpeedRun", go);
-        sub.buttonOfficial = Toggle("Toggle_Official", go);
-        sub.buttonCustom = Toggle("Toggle_Custom", go);
-        sub.buttonTutorial = Toggle("Toggle_Tutorial", go);
-        sub.buttonCure = Toggle("Toggle_Cure", go);
+        sub.buttonClassic = Toggle("Toggle_Classic", go, 1);
+        sub.buttonSpeed = Toggle("Toggle_SpeedRun", go, 1);
+        sub.buttonOfficial = Toggle("Toggle_Official", go, 1);
+        sub.buttonCustom = Toggle("Toggle_Custom", go, 1);
+        sub.buttonTutorial = Toggle("Toggle_Tutorial", go, 1);
+        sub.buttonCure = Toggle("Toggle_Cure", go, 1);
         sub.buttonStart = Child("Button_Start", go).AddComponent<UIButton>();
         sub.buttonStartTutorial = Child("Button_StartTutorial", go).AddComponent<UIButton>();
         sub.standardPanel = Child("Panel_Standard", go);
@@ -177,6 +222,46 @@ public static class Program
         sub.spriteTypeImageCure = Child("Image", sub.curePanel).AddComponent<UISprite>();
         sub.spriteTypeGlowCure = Child("Glow", sub.curePanel).AddComponent<UISprite>();
         sub.menuTitleText = Child("MenuTitle", go).AddComponent<UILabelAutotranslate>();
+    }
+
+    private static void WireOfficial(CMainOfficialSubScreen sub)
+    {
+        GameObject go = sub.gameObject;
+        sub.buttonBack = Child("Button_Back", go).AddComponent<UIButton>();
+        Child("Anchor", sub.buttonBack.gameObject).AddComponent<CControllerCursorAnchor>();
+        sub.listPanel = Child("Panel_List", go).AddComponent<UIPanel>();
+        sub.textTypeTitle = Child("Title", go).AddComponent<UILabel>();
+        sub.textTypeDescription = Child("Description", go).AddComponent<UILabel>();
+        sub.spriteTypeImage = Child("Image", go).AddComponent<UISprite>();
+        sub.scenarioContinue = Child("Button_Continue", go).AddComponent<UIButton>();
+        sub.moreInfoButton = Child("Button_MoreInfo", go).AddComponent<UIButton>();
+        sub.progressBar = Child("Progress", go).AddComponent<UISlider>();
+        sub.progressLabel = Child("ProgressLabel", go).AddComponent<UILabel>();
+        sub.dividerObject = Child("Divider", go);
+        sub.scenarioScroll = Child("ScrollBar_ScenarioList", go).AddComponent<UIScrollBar>();
+        sub.scenarioParent = Child("Table_Scenarios", sub.listPanel.gameObject).AddComponent<UITable>();
+        sub.scenarioUnlockedTable = Child("Table_Unlocked", sub.scenarioParent.gameObject).AddComponent<UITable>();
+        sub.scenarioLockedTable = Child("Table_Locked", sub.scenarioParent.gameObject).AddComponent<UITable>();
+
+        // The scenario button the list is made of, kept hidden.
+        GameObject template = Child("ScenarioButton", go);
+        template.SetActive(false);
+        template.AddComponent<UIButton>();
+        template.AddComponent<UIToggle>().group = 2;
+        ScenarioButton button = template.AddComponent<ScenarioButton>();
+        button.title = Child("Title", template).AddComponent<UILabel>();
+        button.scenarioIcon = Child("Icon", template).AddComponent<UISprite>();
+        button.lockedSprite = Child("Locked", template);
+        button.unlockedSprite = Child("Unlocked", template);
+        button.ratingIconParent = Child("Rating", template);
+        button.rating = new UISprite[IPlayerInfo.SCENARIO_RATINGS];
+        for (int i = 0; i < button.rating.Length; i++)
+        {
+            button.rating[i] = Child("Star" + i, button.ratingIconParent).AddComponent<UISprite>();
+        }
+        button.unlockText = Child("UnlockText", template).AddComponent<UILabel>();
+        button.cursorAnchor = template.AddComponent<CControllerCursorAnchor>();
+        sub.scenarioTemplate = button;
     }
 
     private static void AddAction(CActionManager actions, string name, KeyCode key, ESteamControllerDigitalAction button)
@@ -199,11 +284,14 @@ public static class Program
         return go;
     }
 
-    private static UIToggle Toggle(string name, GameObject parent)
+    // The toggle takes the click before the image button, so the sub-screen sees the new choice.
+    private static UIToggle Toggle(string name, GameObject parent, int group)
     {
         GameObject go = Child(name, parent);
+        UIToggle toggle = go.AddComponent<UIToggle>();
+        toggle.group = group;
         go.AddComponent<UIImageButton>();
-        return go.AddComponent<UIToggle>();
+        return toggle;
     }
 
     private static T Screen<T>(string name, GameScene scene) where T : IGameScreen, new()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -29,6 +30,20 @@ public class CGameManager
     /// A game of the current type on a world made from the data files (or the scenario's countries
     /// and routes), with the local player's disease; then the set-up screen is shown.
     /// </summary>
+    /// <summary>
+    /// The official scenarios, read once from the files that Data/Scenarios/Official.txt lists.
+    /// </summary>
+    static CGameManager()
+    {
+        foreach (string[] row in DataImporter.Rows(DataImporter.ReadData("Scenarios/Official.txt"), ','))
+        {
+            ScenarioInformation si = Scenario.LoadScenario(Path.Combine(AppContext.BaseDirectory, "Data", "Scenarios", row[0]), true).scenarioInformation;
+            OfficialScenarios.Add(si);
+            if (row.Length > 1 && row[1] == "default")
+                DefaultScenarios.Add(si.id);
+        }
+    }
+
     public static void CreateGame(Scenario scenario, Disease.EDiseaseType diseaseType)
     {
         game = new IGame(scenario, diseaseType);
@@ -55,10 +70,7 @@ public class CGameManager
 
     public static void UnlockAllScenariosForPlayer()
     {
-        foreach (ScenarioInformation si in OfficialScenarios)
-        {
-            CNetworkManager.network.LocalPlayerInfo.unlockedScenarios.Add(si.id);
-        }
+        PlayerPrefs.SetString(IPlayerInfo.ALL_SCENARIOS_UNLOCKED, "1");
     }
 
     public static string GetDiseaseNameLoc(Disease.EDiseaseType type)

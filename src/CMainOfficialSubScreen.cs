@@ -44,6 +44,8 @@ public class CMainOfficialSubScreen : CMainSubScreen {
 
         EventDelegate.Set(scenarioContinue.onClick, RunScenarioStartup);
         EventDelegate.Set(moreInfoButton.onClick, MoreInfo);
+        CActionManager.instance.AddListener("INPUT_UP", new Action<CActionManager.ActionType>(OnUpInput), gameObject);
+        CActionManager.instance.AddListener("INPUT_DOWN", new Action<CActionManager.ActionType>(OnDownInput), gameObject);
     }
 
     /// <summary>
@@ -166,7 +168,7 @@ public class CMainOfficialSubScreen : CMainSubScreen {
     }
 
     /// <summary>
-    /// These up and down handlers are not wired anywhere in this class.
+    /// Up and down move the selection through the list; Initialise registers them.
     /// </summary>
     private void OnUpInput(CActionManager.ActionType type) {
         if (type != CActionManager.ActionType.START) {

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// A player: their disease, their stats and their progress through the official scenarios.
@@ -9,23 +9,30 @@ public class IPlayerInfo
 
     public PlayerStats playerStats = new PlayerStats();
 
-    /// <summary>Stars won per difficulty, by scenario id.</summary>
-    public Dictionary<string, int[]> scenarioStars = new Dictionary<string, int[]>();
+    public const int SCENARIO_RATINGS = 3;
 
-    public HashSet<string> unlockedScenarios = new HashSet<string>();
+    public const string ALL_SCENARIOS_UNLOCKED = "AllScenariosUnlocked";
 
+    /// <summary>
+    /// The stars won on the scenario, one value for each rating sprite, from the player's record
+    /// ("ScenarioStars_" and the id, the values split by commas); none until one is saved.
+    /// </summary>
     public int[] GetScenarioStars(ScenarioInformation scenario, object unknown = null)
     {
-        int[] stars;
-        if (!scenarioStars.TryGetValue(scenario.id, out stars))
+        int[] stars = new int[SCENARIO_RATINGS];
+        string[] saved = PlayerPrefs.GetString("ScenarioStars_" + scenario.id).Split(',');
+        for (int i = 0; i < stars.Length && i < saved.Length; i++)
         {
-            stars = new int[4];
+            int.TryParse(saved[i], out stars[i]);
         }
         return stars;
     }
 
+    /// <summary>
+    /// The default scenarios are open from the start, and every one is once all are unlocked.
+    /// </summary>
     public bool HasUnlockedScenario(string scenarioId)
     {
-        return unlockedScenarios.Contains(scenarioId);
+        return CGameManager.DefaultScenarios.Contains(scenarioId) || PlayerPrefs.GetString(ALL_SCENARIOS_UNLOCKED) == "1";
     }
 }

@@ -77,7 +77,16 @@ public class UIToggle : MonoBehaviour
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
+    /// <summary>Toggles of one group (not 0) are radio buttons: one is on, and a click can't turn it off.</summary>
+    public int group;
+
+    private static readonly List<UIToggle> mActive = new List<UIToggle>();
+
     private bool mbValue;
+
+    private void OnEnable() => mActive.Add(this);
+
+    private void OnDisable() => mActive.Remove(this);
 
     public bool value
     {
@@ -92,6 +101,16 @@ public class UIToggle : MonoBehaviour
         {
             return;
         }
+        if (state && group != 0)
+        {
+            foreach (UIToggle other in mActive.ToArray())
+            {
+                if (other != this && other.group == group)
+                {
+                    other.Set(false);
+                }
+            }
+        }
         mbValue = state;
         UIToggle previous = current;
         current = this;
@@ -101,7 +120,10 @@ public class UIToggle : MonoBehaviour
 
     private void OnClick()
     {
-        Set(!mbValue);
+        if (group == 0 || !mbValue)
+        {
+            Set(!mbValue);
+        }
     }
 }
 

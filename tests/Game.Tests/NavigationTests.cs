@@ -13,14 +13,6 @@ public class NavigationTests : Scene
         Engine.Step();
     }
 
-    protected static void Press(KeyCode key)
-    {
-        Input.SetKey(key, true);
-        Engine.Step();
-        Input.SetKey(key, false);
-        Engine.Step();
-    }
-
     [Fact]
     public void MainStartsTheManagersShowsTheMainMenuAndStopsTheControllerOnQuit()
     {

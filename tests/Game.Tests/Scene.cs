@@ -25,6 +25,14 @@ public abstract class Scene : IDisposable
         Console.SetOut(console);
     }
 
+    protected static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+        Engine.Step();
+    }
+
     protected static T Make<T>(Action<T> setup = null, GameObject on = null) where T : Component, new()
     {
         GameObject go = on ?? new GameObject(typeof(T).Name);
