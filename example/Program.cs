@@ -21,6 +21,10 @@ public class GameScene
     public ButtonChooseSubScreen buttonNewGame;
     public ButtonChooseScreen buttonSetup;
     public CGSScreen gameSetup;
+    public ButtonChooseScreen buttonPlay;
+    public CHUDScreen hud;
+    public ButtonChooseScreen buttonDisease;
+    public ButtonChooseScreen buttonWorld;
     public CConfirmOverlay confirm;
     public List<CountryView> countries = new List<CountryView>();
 }
@@ -150,6 +154,7 @@ public static class Program
         scene.controller.actionSetScreenAssignments = new CSteamControllerManager.ActionSetScreenAssignment[0];
         scene.controller.defaultActionSet = ESteamControllerActionSet.Menu;
         scene.ui = managers.AddComponent<CUIManager>();
+        managers.AddComponent<PIETutorialSystem>();
         managers.AddComponent<Main>();
 
         scene.confirm = Child("Red_Confirm_Overlay", scene.root).AddComponent<CConfirmOverlay>();
@@ -172,14 +177,25 @@ public static class Program
         scene.buttonNewGame.subScreens = new IGameSubScreen[] { scene.newGameSub };
         scene.options = SubScreen<CMainOptionsSubScreen>("Main_Sub_Options", scene.mainMenu);
         scene.options.resolutionList = Child("List_Resolutions", scene.options.gameObject).AddComponent<UIDropdownPopupList>();
-        GameObject setupButton = Child("Button_Setup", scene.mainSub.gameObject);
-        setupButton.AddComponent<UIButton>();
-        scene.buttonSetup = setupButton.AddComponent<ButtonChooseScreen>();
-        scene.buttonSetup.screenName = "GameSetupScreen";
-        scene.buttonSetup.saveBreadcrumb = true;
+        scene.buttonSetup = ScreenButton("Button_Setup", scene.mainSub, "GameSetupScreen");
 
+        // The game set-up screens lead to the game's HUD, and the HUD to the disease and world screens.
         scene.gameSetup = Screen<CGSScreen>("GameSetupScreen", scene);
-        scene.gameSetup.initialSubScreens.Add(SubScreen<IGameSubScreen>("GS_Sub_Main", scene.gameSetup));
+        IGameSubScreen setupSub = SubScreen<IGameSubScreen>("GS_Sub_Main", scene.gameSetup);
+        scene.gameSetup.initialSubScreens.Add(setupSub);
+        scene.buttonPlay = ScreenButton("Button_Play", setupSub, "HUDScreen");
+        CGSScreen cureSetup = Screen<CGSScreen>("GameSetupScreen_Cure", scene);
+        cureSetup.initialSubScreens.Add(SubScreen<IGameSubScreen>("GS_Sub_Cure", cureSetup));
+        scene.hud = Screen<CHUDScreen>("HUDScreen", scene);
+        scene.hud.abilitySubscreen = SubScreen<CHUDAbilitySubScreen>("HUD_Sub_Abilities", scene.hud);
+        scene.hud.initialSubScreens.Add(scene.hud.abilitySubscreen);
+        scene.buttonDisease = ScreenButton("Button_Disease", scene.hud.abilitySubscreen, "DiseaseScreen");
+        scene.buttonWorld = ScreenButton("Button_World", scene.hud.abilitySubscreen, "WorldScreen");
+        foreach (string name in new[] { "DiseaseScreen", "WorldScreen" })
+        {
+            IGameScreen screen = Screen<IGameScreen>(name, scene);
+            screen.initialSubScreens.Add(SubScreen<IGameSubScreen>(name + "_Sub", screen));
+        }
 
         // The map: a view for each country of the world data.
         GameObject map = Child("Map", scene.root);
@@ -262,6 +278,16 @@ public static class Program
         button.unlockText = Child("UnlockText", template).AddComponent<UILabel>();
         button.cursorAnchor = template.AddComponent<CControllerCursorAnchor>();
         sub.scenarioTemplate = button;
+    }
+
+    private static ButtonChooseScreen ScreenButton(string name, IGameSubScreen on, string screenName)
+    {
+        GameObject go = Child(name, on.gameObject);
+        go.AddComponent<UIButton>();
+        ButtonChooseScreen button = go.AddComponent<ButtonChooseScreen>();
+        button.screenName = screenName;
+        button.saveBreadcrumb = true;
+        return button;
     }
 
     private static void AddAction(CActionManager actions, string name, KeyCode key, ESteamControllerDigitalAction button)

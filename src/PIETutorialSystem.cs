@@ -1,25 +1,33 @@
 using BravoVel;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
-/// The game's tutorial system.
+/// The game's tutorial system: the tutorial or the cure tutorial, by the game's type.
 /// </summary>
 public class PIETutorialSystem : TutorialSystem
 {
     /// <summary>
-    /// Waits a frame so the screen change that triggered it has landed.
+    /// The player has done what the active module asks: it completes, and the next one begins.
     /// </summary>
     public IEnumerator UpdateTutorial()
     {
-        yield return null;
+        CompleteActiveModule();
+        yield break;
     }
 
     /// <summary>
-    /// Starts the tutorial again from nothing done.
+    /// Starts the current tutorial again from its first module.
     /// </summary>
     public void ResetAndRewind()
     {
-        mpActiveModule = null;
-        mLastCompletedModule = null;
+        string tutorial = CGameManager.gameType == IGame.GameType.CureTutorial ? "CureTutorial" : "Tutorial";
+        var modules = new List<Tutorial.Module>();
+        foreach (string[] row in DataImporter.Rows(DataImporter.ReadData("Tutorial.txt"), '|'))
+        {
+            if (row[0] == tutorial)
+                modules.Add(new Tutorial.Module(row[1], row[2]));
+        }
+        Begin(modules);
     }
 }
