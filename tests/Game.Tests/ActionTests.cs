@@ -6,14 +6,6 @@ public class ActionTests : Scene
 {
     private readonly List<string> heard = new List<string>();
 
-    private GameScene Start()
-    {
-        CGameManager.gameType = IGame.GameType.Invalid;
-        GameScene scene = Program.BuildScene();
-        Engine.Step();
-        return scene;
-    }
-
     private void Listen(CActionManager actions, string action, string who, GameObject on, int priority)
     {
         actions.AddListener(action, t => heard.Add(who + " " + t), on, priority);
@@ -22,7 +14,7 @@ public class ActionTests : Scene
     [Fact]
     public void AKeyGivesStartContinueAndStopToTheFirstActiveListenerByPriority()
     {
-        GameScene scene = Start();
+        GameScene scene = StartScene();
         var low = new GameObject("Low");
         var high = new GameObject("High");
         var hidden = new GameObject("Hidden");
@@ -44,7 +36,7 @@ public class ActionTests : Scene
     public void SavedBindingsWinOverTheDefaultsUntilReset()
     {
         PlayerPrefs.SetString("INPUT_EXIT_0", "B");
-        GameScene scene = Start();
+        GameScene scene = StartScene();
         Assert.Equal(KeyCode.B, scene.actions.ActionGetKey("INPUT_EXIT"));
         Assert.Equal("Return", PlayerPrefs.GetString("INPUT_CONTINUE_0"));
 
@@ -59,7 +51,7 @@ public class ActionTests : Scene
     [Fact]
     public void TwoQuickRightClicksGoBackAndTwoQuickLeftClicksOffTheUIAccept()
     {
-        GameScene scene = Start();
+        GameScene scene = StartScene();
         var listener = new GameObject("Listener");
         Listen(scene.actions, "INPUT_GOBACK", "back", listener, 10);
         Listen(scene.actions, "INPUT_ACCEPT", "accept", listener, 10);
@@ -86,7 +78,7 @@ public class ActionTests : Scene
     [Fact]
     public void ADisabledManagerReportsNoKey()
     {
-        GameScene scene = Start();
+        GameScene scene = StartScene();
         Listen(scene.actions, "INPUT_CONTINUE", "continue", new GameObject("Listener"), 10);
         scene.actions.enabled = false;
 

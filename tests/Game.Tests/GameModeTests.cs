@@ -9,10 +9,7 @@ public class GameModeTests : Scene
 
     public GameModeTests()
     {
-        CGameManager.gameType = IGame.GameType.Invalid;
-        CGameManager.game = null;
-        scene = Program.BuildScene();
-        Engine.Step();
+        scene = StartScene();
         scene.buttonNewGame.SendMessage("OnClick");
         Engine.Step();
         modes = scene.newGameSub;

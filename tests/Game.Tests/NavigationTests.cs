@@ -8,9 +8,7 @@ public class NavigationTests : Scene
 
     public NavigationTests()
     {
-        CGameManager.gameType = IGame.GameType.Invalid;
-        scene = Program.BuildScene();
-        Engine.Step();
+        scene = StartScene();
     }
 
     [Fact]

@@ -10,11 +10,8 @@ public class OfficialScenarioTests : Scene
 
     public OfficialScenarioTests()
     {
-        CGameManager.gameType = IGame.GameType.Invalid;
-        CGameManager.game = null;
-        scene = Program.BuildScene();
+        scene = StartScene();
         official = scene.officialSub;
-        Engine.Step();
     }
 
     private void Open()

@@ -25,6 +25,16 @@ public abstract class Scene : IDisposable
         Console.SetOut(console);
     }
 
+    /// <summary>The example's scene, started by its first frame, with no game chosen.</summary>
+    protected static GameScene StartScene()
+    {
+        CGameManager.gameType = IGame.GameType.Invalid;
+        CGameManager.game = null;
+        GameScene scene = Program.BuildScene();
+        Engine.Step();
+        return scene;
+    }
+
     protected static void Press(KeyCode key)
     {
         Input.SetKey(key, true);

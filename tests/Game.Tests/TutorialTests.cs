@@ -8,9 +8,7 @@ public class TutorialTests : Scene
 
     public TutorialTests()
     {
-        CGameManager.gameType = IGame.GameType.Invalid;
-        scene = Program.BuildScene();
-        Engine.Step();
+        scene = StartScene();
         scene.buttonNewGame.SendMessage("OnClick");
         Engine.Step();
     }

@@ -10,9 +10,8 @@ public class WorldTests : Scene
 
     public WorldTests()
     {
+        scene = StartScene();
         CGameManager.gameType = IGame.GameType.Classic;
-        scene = Program.BuildScene();
-        Engine.Step();
         CGameManager.CreateGame(null, Disease.EDiseaseType.BACTERIA);
         world = World.instance;
         mine = CGameManager.game.GetMyDisease();
