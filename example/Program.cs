@@ -26,6 +26,7 @@ public class GameScene
     public ButtonChooseScreen buttonDisease;
     public ButtonChooseScreen buttonWorld;
     public CConfirmOverlay confirm;
+    public CInterfaceManager map;
     public List<CountryView> countries = new List<CountryView>();
 }
 
@@ -52,20 +53,43 @@ public static class Program
         scene.newGameSub.buttonStart.SendMessage("OnClick");
         Print(scene);
 
-        CountryView nexus = scene.countries[0];
-        Console.WriteLine("> choose " + nexus.countryId + " as the nexus, then play four days");
-        CCountrySelect.instance.CountrySelected(nexus, nexus.transform.position);
+        Engine.Step();
+        Console.WriteLine("Bubbles: " + string.Join(", ", scene.map.mpBonuses.ConvertAll(b => b.mpCountry.countryId)));
+        Console.WriteLine("> click the bubble on china");
+        scene.map.mpBonuses.Find(b => b.mpCountry.countryId == "china").SendMessage("OnMouseDown");
+        Console.WriteLine("Nexus: " + CNetworkManager.network.LocalPlayerInfo.disease.nexus.name + ", " + CGameManager.game.CurrentGameState);
+
+        // What the simulation would do: a boat sets off from the United States for the United Kingdom.
+        World.instance.AddVehicle(new Vehicle { type = Vehicle.EVehicleType.Boat, source = World.instance.GetCountry("usa"), destination = World.instance.GetCountry("uk"), actingDisease = CNetworkManager.network.LocalPlayerInfo.disease });
+        Engine.Step();
+        BoatObject boat = scene.map.GetComponentsInChildren<BoatObject>()[0];
+        Console.WriteLine(boat.name + " leaves usa at " + boat.transform.position);
+        Console.WriteLine("> play four days");
+        bool arrived = false;
         for (int i = 0; i <= 4 * 60; i++)
         {
             Engine.Step();
+            if (!arrived && World.instance.GetCountry("uk").arrivedVehicles.Count > 0)
+            {
+                arrived = true;
+                Console.WriteLine(boat.name + " arrived in uk at " + boat.transform.position + " on day " + World.instance.DiseaseTurn);
+            }
         }
+        Console.WriteLine(boat.name + " shown: " + boat.gameObject.activeSelf);
         foreach (Country country in World.instance.countries)
         {
             Console.WriteLine("  " + country.name + ": " + country.totalInfected + " infected, " + country.deadPopulation + " dead");
         }
         foreach (IGame.NewsItem item in World.instance.news)
         {
-            Console.WriteLine("  News, day " + item.turn + ": " + item.headline.text);
+            string headline = item.headline.text;
+            foreach (StringParameter parameter in item.headline.parameters)
+            {
+                int at = headline.IndexOf("%s");
+                if (at >= 0)
+                    headline = headline.Substring(0, at) + parameter.value + headline.Substring(at + 2);
+            }
+            Console.WriteLine("  News, day " + item.turn + ": " + headline);
         }
         Console.WriteLine("Day " + World.instance.DiseaseTurn + ", " + CGameManager.GetDisplayDate());
 
@@ -155,6 +179,7 @@ public static class Program
         scene.controller.defaultActionSet = ESteamControllerActionSet.Menu;
         scene.ui = managers.AddComponent<CUIManager>();
         managers.AddComponent<PIETutorialSystem>();
+        managers.AddComponent<CSoundManager>();
         managers.AddComponent<Main>();
 
         scene.confirm = Child("Red_Confirm_Overlay", scene.root).AddComponent<CConfirmOverlay>();
@@ -197,8 +222,10 @@ public static class Program
             screen.initialSubScreens.Add(SubScreen<IGameSubScreen>(name + "_Sub", screen));
         }
 
-        // The map: a view for each country of the world data.
+        // The map: a view for each country of the world data, a sea route, and the bubble and boat
+        // that the map copies.
         GameObject map = Child("Map", scene.root);
+        scene.map = map.AddComponent<CInterfaceManager>();
         string[] ids = { "china", "india", "usa", "brazil", "uk", "egypt" };
         for (int i = 0; i < ids.Length; i++)
         {
@@ -207,6 +234,16 @@ public static class Program
             view.transform.localPosition = new Vector3(i * 2f, 0f, 0f);
             scene.countries.Add(view);
         }
+        scene.map.countryViews.AddRange(scene.countries);
+        scene.map.localBonusTemplate = scene.map.otherBonusTemplate = Bubble(map);
+        scene.map.boatTemplate = Boat(map);
+        GameObject route = Child("Route_usa_uk", map);
+        Spline spline = route.AddComponent<Spline>();
+        for (int i = 0; i < 3; i++)
+        {
+            Child("Node" + i, route).AddComponent<SplineNode>().transform.position = new Vector3(4f + i * 2f, -i % 2, 0f);
+        }
+        scene.map.routes.Add(new RouteBoat { from = "usa", to = "uk", spline = spline });
 
         scene.root.SetActive(true);
         return scene;
@@ -278,6 +315,33 @@ public static class Program
         button.unlockText = Child("UnlockText", template).AddComponent<UILabel>();
         button.cursorAnchor = template.AddComponent<CControllerCursorAnchor>();
         sub.scenarioTemplate = button;
+    }
+
+    private static BonusObject Bubble(GameObject map)
+    {
+        GameObject go = Child("Bubble", map);
+        go.SetActive(false);
+        BonusObject bubble = go.AddComponent<BonusObject>();
+        bubble.bonusParent = Child("Icon", go);
+        bubble.iconRenderer = bubble.bonusParent.AddComponent<MeshRenderer>();
+        bubble.bonusAnimator = go.AddComponent<Animator>();
+        bubble.bonusCollider = go.AddComponent<Collider>();
+        bubble.bubbleSoundFX = "bubble_appear";
+        bubble.bubbleInteractFX = "bubble_click";
+        bubble.bubblePopFX = "bubble_pop";
+        return bubble;
+    }
+
+    private static BoatObject Boat(GameObject map)
+    {
+        GameObject go = Child("Boat", map);
+        go.SetActive(false);
+        BoatObject boat = go.AddComponent<BoatObject>();
+        boat.scaleObject = Child("Hull", go);
+        boat.meshRenderers = new[] { boat.scaleObject.AddComponent<MeshRenderer>() };
+        boat.particleSystems = new[] { go.AddComponent<ParticleSystem>() };
+        boat.diseaseTrail = Child("Trail", go).AddComponent<LineRenderer>();
+        return boat;
     }
 
     private static ButtonChooseScreen ScreenButton(string name, IGameSubScreen on, string screenName)

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The map's interface: its markers, bubbles and sea routes.
+/// The map's interface: its country views and sea routes, the markers that scale with the map,
+/// and the bubbles and boats it shows for what the world reports.
 /// </summary>
 public class CInterfaceManager : MonoBehaviour
 {
@@ -18,17 +19,23 @@ public class CInterfaceManager : MonoBehaviour
 
     public List<ScaleObject> scaleObjects = new List<ScaleObject>();
 
-    public List<RouteBoat> routes = new List<RouteBoat>();
+    public List<CountryView> countryViews = new List<CountryView>();
 
-    public List<BonusObject> bonusTemplates = new List<BonusObject>();
+    public List<RouteBoat> routes = new List<RouteBoat>();
 
     public BonusObject localBonusTemplate;
 
     public BonusObject otherBonusTemplate;
 
+    public BoatObject boatTemplate;
+
     public List<Country> destroyedNexuses = new List<Country>();
 
     private List<GameObject> recycled = new List<GameObject>();
+
+    private HashSet<Vehicle> shownVehicles = new HashSet<Vehicle>();
+
+    private IGame mpCountrySelectGame;
 
     private void Awake()
     {
@@ -45,6 +52,11 @@ public class CInterfaceManager : MonoBehaviour
         return routes.Find(r => r.from == fromCountryId && r.to == toCountryId);
     }
 
+    public CountryView GetCountryView(Country country)
+    {
+        return countryViews.Find(v => v.GetCountry() == country);
+    }
+
     public void RegisterBubbleClick(BonusObject bonus)
     {
         mbBubbleClick = true;
@@ -58,14 +70,56 @@ public class CInterfaceManager : MonoBehaviour
         return !mbBubbleClick;
     }
 
+    /// <summary>
+    /// While a new game is set up, each country shows a bubble to choose it; afterwards the bubbles
+    /// and boats of what the world reports are shown.
+    /// </summary>
     private void Update()
     {
         mbBubbleClick = false;
+        IGame game = CGameManager.game;
+        if (game == null || World.instance == null)
+            return;
+        if (game.CurrentGameState == IGame.GameState.Setup && mpCountrySelectGame != game)
+        {
+            mpCountrySelectGame = game;
+            foreach (CountryView view in countryViews)
+            {
+                if (view.GetCountry() != null)
+                    World.instance.AddBonusIcon(new BonusIcon(game.GetMyDisease(), view.GetCountry(), BonusIcon.EBonusIconType.COUNTRY_SELECT) { disableAutoHide = true });
+            }
+        }
+        else if (game.CurrentGameState != IGame.GameState.Setup)
+        {
+            foreach (BonusObject bubble in mpBonuses.FindAll(b => b.type == BonusIcon.EBonusIconType.COUNTRY_SELECT && !b.IsEnding()))
+                bubble.DoHide();
+        }
+        foreach (BonusIcon icon in World.instance.GetBonusIcons())
+        {
+            BonusObject bubble = BonusObject.CreateBonus(icon.type, icon.disease);
+            bubble.gameObject.SetActive(true);
+            bubble.Initialise(icon, GetCountryView(icon.country));
+            mpBonuses.Add(bubble);
+        }
+        World.instance.ClearBonusIcons();
+        foreach (Vehicle vehicle in World.instance.GetVehicles())
+        {
+            if (vehicle.type == Vehicle.EVehicleType.Boat && !vehicle.destroyed && shownVehicles.Add(vehicle))
+            {
+                BoatObject boat = Instantiate(boatTemplate);
+                boat.transform.parent = transform;
+                boat.Initialise(vehicle, GetCountryView(vehicle.source), GetCountryView(vehicle.destination), new Color(1f, 1f, 1f), new Color(1f, 1f, 1f));
+            }
+        }
     }
 
+    /// <summary>
+    /// Hides a bubble or boat that is done and keeps it.
+    /// </summary>
     public void RecycleObject(GameObject obj)
     {
         obj.SetActive(false);
+        mpBonuses.Remove(obj.GetComponent<BonusObject>());
         recycled.Add(obj);
     }
 

@@ -1,11 +1,11 @@
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Plays the game's sound effects by name; here each one is written to the log.
+/// </summary>
 public class CSoundManager : MonoBehaviour
 {
     public static CSoundManager instance;
-
-    public List<string> played = new List<string>();
 
     private void Awake()
     {
@@ -14,6 +14,6 @@ public class CSoundManager : MonoBehaviour
 
     public void PlaySFX(string sfxName)
     {
-        played.Add(sfxName);
+        Debug.Log("Sound: " + sfxName);
     }
 }

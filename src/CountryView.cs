@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A country on the map, with the markers attached to it; it shows the world's country of its id.
+/// A country on the map, with the markers attached to it (the map scales them with its zoom); it shows the world's country of its id.
 /// </summary>
 public class CountryView : MonoBehaviour
 {
@@ -21,24 +21,28 @@ public class CountryView : MonoBehaviour
     {
         this.colony = colony;
         colony.transform.parent = transform;
+        CInterfaceManager.instance.scaleObjects.Add(colony);
     }
 
     public void AttachLab(ApeLabObject lab)
     {
         this.lab = lab;
         lab.transform.parent = transform;
+        CInterfaceManager.instance.scaleObjects.Add(lab);
     }
 
     public void AttachCoopLab(CoopLabObject lab)
     {
         coopLab = lab;
         lab.transform.parent = transform;
+        CInterfaceManager.instance.scaleObjects.Add(lab);
     }
 
     public void AttachCastle(CastleObject castle)
     {
         this.castle = castle;
         castle.transform.parent = transform;
+        CInterfaceManager.instance.scaleObjects.Add(castle);
     }
 
     /// <summary>

@@ -132,7 +132,7 @@ public class IGame
     {
         BonusObject bubble = CInterfaceManager.instance ? CInterfaceManager.instance.mpBonuses.Find(b => b && b.mpBonus == bonusIcon) : null;
         if (bubble)
-            bubble.startHide = true;
+            bubble.DoHide();
     }
 
     public void HideBonusIcon(BonusIcon bonusIcon)

@@ -7,11 +7,11 @@ public class MapObject : ScaleObject
 {
     protected CountryView country;
 
-    protected GameObject stateOn;
+    public GameObject stateOn;
 
-    protected GameObject stateOff;
+    public GameObject stateOff;
 
-    protected GameObject stateFaded;
+    public GameObject stateFaded;
 
     protected bool isFaded;
 

@@ -5,11 +5,15 @@ using UnityEngine;
 /// </summary>
 public class ScaleObject : MonoBehaviour
 {
-    protected float min = 1f;
+    public float min = 1f;
 
-    protected float max = 1f;
+    public float max = 1f;
 
+    /// <summary>
+    /// Factor 0 gives the min size and 1 the max.
+    /// </summary>
     public virtual void SetScaleFactor(float factor)
     {
+        transform.localScale = Vector3.one * (min + factor * (max - min));
     }
 }

@@ -19,10 +19,16 @@ public class VehicleObject : MonoBehaviour
 
     protected Vector3 mStartPos;
 
+    /// <summary>The line the vehicle leaves behind it, in its disease's colour.</summary>
+    public LineRenderer diseaseTrail;
+
+    private Color mTrailColor;
+
     public virtual void Initialise(Vehicle vehicle, CountryView source, CountryView destination, Color color, Color colorRef)
     {
         mpVehicle = vehicle;
         arrived = false;
+        mTrailColor = color;
         gameObject.SetActive(true);
     }
 
@@ -41,9 +47,18 @@ public class VehicleObject : MonoBehaviour
 
     protected void InitialiseDiseaseTrail()
     {
+        if (diseaseTrail == null)
+            return;
+        diseaseTrail.startColor = diseaseTrail.endColor = mTrailColor;
+        diseaseTrail.positionCount = 1;
+        diseaseTrail.SetPosition(0, transform.position);
     }
 
     protected void UpdateDiseaseTrail()
     {
+        if (diseaseTrail == null)
+            return;
+        diseaseTrail.positionCount++;
+        diseaseTrail.SetPosition(diseaseTrail.positionCount - 1, transform.position);
     }
 }
