@@ -131,3 +131,224 @@ public class BubbleTests : Scene
         Assert.True(other.bonusAnimator.GetBool("Clicked_MP"));
     }
 }
+
+public class BoatTests : Scene
+{
+    private readonly GameScene scene;
+
+    public BoatTests()
+    {
+        scene = StartScene();
+        CGameManager.CreateGame(null, Disease.EDiseaseType.BACTERIA);
+        CGameManager.game.CurrentGameState = IGame.GameState.InGame;
+    }
+
+    private BoatObject Sail(string from, string to)
+    {
+        var vehicle = new Vehicle { type = Vehicle.EVehicleType.Boat, source = World.instance.GetCountry(from), destination = World.instance.GetCountry(to), actingDisease = CGameManager.game.GetMyDisease() };
+        World.instance.AddVehicle(vehicle);
+        Engine.Step();
+        BoatObject[] boats = scene.map.GetComponentsInChildren<BoatObject>(true);
+        return boats[boats.Length - 1];
+    }
+
+    [Fact]
+    public void ABoatSailsItsRouteGrowingAndShrinkingAndArrivesAFrameAfterTheEnd()
+    {
+        Country uk = World.instance.GetCountry("uk");
+        BoatObject boat = Sail("usa", "uk");
+        var scales = new List<float> { boat.scaleObject.transform.localScale.x };
+        while (boat.transform.position != new Vector3(8f, 0f, 0f))
+        {
+            Engine.Step();
+            scales.Add(boat.scaleObject.transform.localScale.x);
+        }
+        Assert.True(scales[0] < 1f && scales.Contains(1f) && scales[scales.Count - 1] < 1f);
+        Assert.Empty(uk.arrivedVehicles);
+        Assert.True(boat.diseaseTrail.positionCount > 2);
+
+        Engine.Step();
+        Assert.Single(uk.arrivedVehicles);
+        Assert.Equal(1L, uk.totalInfected);
+        Assert.False(boat.enabled);
+        Engine.Step(1f);
+        Engine.Step(2f);
+        Engine.Step();
+        Assert.False(boat.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ABoatWalksTheOppositeRouteInReverseAndOneWithoutARouteStopsAtOnce()
+    {
+        BoatObject reverse = Sail("uk", "usa");
+        Assert.True(reverse.transform.position.x > 7f);
+        BoatObject lost = Sail("usa", "china");
+        Assert.False(lost.gameObject.activeSelf);
+    }
+}
+
+public class MarkerTests : Scene
+{
+    private readonly GameScene scene;
+
+    public MarkerTests()
+    {
+        scene = StartScene();
+        CGameManager.CreateGame(null, Disease.EDiseaseType.BACTERIA);
+    }
+
+    private static GameObject Part(string name) => new GameObject(name);
+
+    [Fact]
+    public void AnApeLabShowsItsStateFadesAfterItsDestructionAndGoesWithNone()
+    {
+        ApeLabObject lab = Make<ApeLabObject>(l =>
+        {
+            l.mapObject = Make<MapObject>();
+            l.stateOn = Part("On");
+            l.stateOff = Part("Off");
+            l.activeState = Part("Active");
+            l.inactiveState = Part("Inactive");
+            l.destroyedState = Part("Destroyed");
+            l.attackedObjects = new[] { Part("Attacked") };
+        });
+        lab.InitialiseLab(EApeLabState.APE_LAB_ACTIVE, scene.countries[0]);
+        Engine.Step();
+        Assert.True(lab.activeState.activeSelf && lab.stateOn.activeSelf);
+        Assert.Contains(lab, scene.map.scaleObjects);
+        lab.SetAttackedState(true);
+        Assert.True(lab.attackedObjects[0].activeSelf);
+        Assert.False(lab.activeState.activeSelf);
+
+        lab.SetState(EApeLabState.APE_LAB_DESTROYED);
+        Assert.True(lab.destroyedState.activeSelf && lab.stateOff.activeSelf);
+        Engine.Step(3f);
+        lab.SetState(EApeLabState.APE_LAB_DESTROYED);
+        Engine.Step(1f);
+        Assert.True(lab.stateOff.activeSelf);
+        Engine.Step(1.5f);
+        Assert.False(lab.stateOff.activeSelf);
+        Assert.Equal(0.01f, lab.transform.localScale.z);
+
+        lab.SetState(EApeLabState.APE_LAB_NONE);
+        Assert.True(lab == null);
+        Assert.DoesNotContain(lab, scene.map.scaleObjects);
+    }
+
+    [Fact]
+    public void AColonyAndACastleShowTheirStateAndFollowTheZoom()
+    {
+        ApeColonyObject colony = Make<ApeColonyObject>(c =>
+        {
+            c.mapObject = Make<MapObject>();
+            c.activeObjects = new[] { Part("Alive") };
+            c.destroyedObjects = new[] { Part("Ruin") };
+            c.scaleObject = Part("Scale");
+            c.tweenScale = Part("Tween").AddComponent<TweenScale>();
+            c.explosionObject = Part("Boom");
+            c.leafParticles = Part("Leaves").AddComponent<ParticleSystem>();
+            c.min = 1f;
+            c.max = 3f;
+        });
+        colony.Initialise(EApeColonyState.APE_COLONY_ALIVE, scene.countries[1]);
+        Engine.Step();
+        Assert.True(colony.activeObjects[0].activeSelf);
+        Assert.False(colony.explosionObject.activeSelf);
+        colony.SetScaleFactor(0.5f);
+        Assert.Equal(2f, colony.scaleObject.transform.localScale.z);
+        colony.SetState(EApeColonyState.APE_COLONY_DESTROYED);
+        Assert.True(colony.destroyedObjects[0].activeSelf && colony.explosionObject.activeSelf);
+        colony.SetState(EApeColonyState.APE_COLONY_NONE);
+        Assert.False(colony.gameObject.activeSelf);
+
+        Transform zoom = Part("Zoom").transform, origin = Part("Origin").transform, target = Part("Target").transform;
+        target.localPosition = new Vector3(0f, 4f, 0f);
+        CastleObject castle = Make<CastleObject>(c =>
+        {
+            c.mapObject = Make<MapObject>();
+            c.scaleObject = Part("Scale");
+            c.animator = c.gameObject.AddComponent<Animator>();
+            c.tweenScale = Part("Tween").AddComponent<TweenScale>();
+            c.leafParticles = Part("Leaves").AddComponent<ParticleSystem>();
+            c.objectScaleCurve = new AnimationCurve(new Vector2(0f, 0f), new Vector2(1f, 1f));
+            c.zoomTransforms = new[] { zoom };
+            c.zoomTransformOrigin = new[] { origin };
+            c.zoomTransformTarget = new[] { target };
+        });
+        castle.SetScaleFactor(0.25f);
+        Assert.Equal(3f, zoom.localPosition.y);
+        castle.SetPortalActive(true);
+        Assert.True(castle.animator.GetBool("Shadow_Portal"));
+    }
+
+    [Fact]
+    public void ACoopLabHighlightsItsOwnerAndNamesItInItsTooltip()
+    {
+        Disease theirs = World.instance.CreateDisease();
+        theirs.name = "Rival";
+        World.instance.AddDisease(theirs);
+        CGameManager.game.diseases.Add(theirs);
+        CoopLabObject lab = Make<CoopLabObject>(l =>
+        {
+            l.mapObject = Make<MapObject>();
+            l.stateOn = Part("On");
+            l.stateOff = Part("Off");
+            l.p1Highlight = Part("P1");
+            l.p2Highlight = Part("P2");
+            l.inactiveState = Part("Inactive");
+            l.destroyedState = Part("Destroyed");
+            l.attackedObjects = new GameObject[0];
+            l.tooltip = Make<TooltipObject>();
+        });
+        lab.InitialiseLab(theirs.id, ECoopLabState.COOP_LAB_INACTIVE, scene.countries[2]);
+        Engine.Step();
+        Assert.True(lab.p2Highlight.activeSelf);
+        Assert.False(lab.p1Highlight.activeSelf);
+        Assert.Equal("Rival", lab.tooltip.Variables["s"]);
+        Assert.Equal("IG_MouseOver_Help_On_Cure_Lab", lab.tooltip.LocalisationTag);
+    }
+
+    [Fact]
+    public void ACureStateShowsLockdownOrUnrestAndTheTimersElapsedPart()
+    {
+        CureStateObject cure = Make<CureStateObject>(c =>
+        {
+            c.animator = c.gameObject.AddComponent<Animator>();
+            c.lockdownTimer = Part("Timer").AddComponent<SpriteRenderer>();
+        });
+        cure.SetCureState(CureStateObject.ECureState.Lockdown, true, 0.5f);
+        Assert.True(cure.animator.GetBool("Lockdown"));
+        Assert.False(cure.animator.GetBool("Unrest"));
+        Assert.Equal(new[] { "Unrest Pulse" }, cure.animator.mTriggers);
+        cure.RefreshElapsedLockdownTime(0.25f);
+        Assert.Equal(0.75f, Assert.Single(cure.lockdownTimer.mProperties.mFloats).Value);
+    }
+
+    [Fact]
+    public void ARouteLineArcsOrRunsStraightWithItsArrowsTiled()
+    {
+        GameObject go = Part("Line");
+        LineRenderer line = go.AddComponent<LineRenderer>();
+        Spline spline = go.AddComponent<Spline>();
+        for (int i = 0; i < 3; i++)
+            Part("Node").AddComponent<SplineNode>().transform.parent = go.transform;
+        SplineLineApproximater approximater = go.AddComponent<SplineLineApproximater>();
+        Engine.Step();
+        Assert.False(go.activeSelf);
+
+        var blue = new Color(0f, 0f, 1f);
+        approximater.StartCurve(Vector3.zero, new Vector3(10f, 0f, 0f), blue);
+        Assert.True(go.activeSelf);
+        Assert.Equal(-1f, spline.SegmentNodes[1].transform.position.z);
+        Assert.Equal(Mathf.CeilToInt(spline.Length), line.positionCount);
+        Assert.Equal(10f, line.material.mainTextureScale.x);
+        Assert.Equal(blue, line.startColor);
+
+        approximater.SetLineType(EHudMode.SendHorde);
+        approximater.StartCurve(Vector3.zero, new Vector3(30f, 0f, 0f), blue);
+        Assert.Equal(-0.25f, spline.SegmentNodes[1].transform.position.z);
+        approximater.StartLine(Vector3.zero, new Vector3(4f, 0f, 0f), blue);
+        Assert.Equal(0f, line.GetPosition(1).z);
+        Assert.Equal(4, line.positionCount);
+    }
+}
