@@ -167,15 +167,14 @@ public static class Program
         scene.actions = managers.AddComponent<CActionManager>();
         AddAction(scene.actions, "INPUT_CONTINUE", KeyCode.Return, ESteamControllerDigitalAction.menu_select);
         AddAction(scene.actions, "INPUT_EXIT", KeyCode.Escape, ESteamControllerDigitalAction.none);
-        AddAction(scene.actions, "SC_INPUT_CHAT_MESSAGE", KeyCode.None, ESteamControllerDigitalAction.none);
+        AddAction(scene.actions, "SC_INPUT_CHAT_MESSAGE", KeyCode.None, ESteamControllerDigitalAction.main_chat);
         AddAction(scene.actions, "INPUT_UP", KeyCode.UpArrow, ESteamControllerDigitalAction.menu_up);
         AddAction(scene.actions, "INPUT_DOWN", KeyCode.DownArrow, ESteamControllerDigitalAction.menu_down);
         scene.controller = managers.AddComponent<CSteamControllerManager>();
         scene.controller.uiCamera = managers.AddComponent<Camera>();
         scene.controller.bubbleCamera = scene.controller.uiCamera;
         scene.controller.fakeCursor = Child("FakeCursor", managers).AddComponent<UITexture>();
-        scene.controller.joystickCursorCurve = new AnimationCurve();
-        scene.controller.actionSetScreenAssignments = new CSteamControllerManager.ActionSetScreenAssignment[0];
+        scene.controller.joystickCursorCurve = new AnimationCurve(new Vector2(0f, 0f), new Vector2(1f, 1f));
         scene.controller.defaultActionSet = ESteamControllerActionSet.Menu;
         scene.ui = managers.AddComponent<CUIManager>();
         managers.AddComponent<PIETutorialSystem>();
@@ -198,6 +197,7 @@ public static class Program
         SubScreen<CMainSubScreen>("Menu_Sub_Speedrun", scene.mainMenu);
         SubScreen<CMainSubScreen>("Menu_Sub_Custom", scene.mainMenu);
         scene.buttonNewGame = Child("Button_NewGame", scene.mainSub.gameObject).AddComponent<ButtonChooseSubScreen>();
+        scene.buttonNewGame.gameObject.AddComponent<CControllerCursorAnchor>();
         scene.buttonNewGame.saveBreadcrumb = true;
         scene.buttonNewGame.subScreens = new IGameSubScreen[] { scene.newGameSub };
         scene.options = SubScreen<CMainOptionsSubScreen>("Main_Sub_Options", scene.mainMenu);
@@ -214,6 +214,8 @@ public static class Program
         scene.hud = Screen<CHUDScreen>("HUDScreen", scene);
         scene.hud.abilitySubscreen = SubScreen<CHUDAbilitySubScreen>("HUD_Sub_Abilities", scene.hud);
         scene.hud.initialSubScreens.Add(scene.hud.abilitySubscreen);
+        scene.hud.chatOverlay = Child("Chat_Overlay", scene.hud.gameObject).AddComponent<CChatOverlay>();
+        scene.controller.actionSetScreenAssignments = new[] { new CSteamControllerManager.ActionSetScreenAssignment { actionSet = ESteamControllerActionSet.MainGame, screens = new IGameScreen[] { scene.hud } } };
         scene.buttonDisease = ScreenButton("Button_Disease", scene.hud.abilitySubscreen, "DiseaseScreen");
         scene.buttonWorld = ScreenButton("Button_World", scene.hud.abilitySubscreen, "WorldScreen");
         foreach (string name in new[] { "DiseaseScreen", "WorldScreen" })
@@ -326,6 +328,9 @@ public static class Program
         bubble.iconRenderer = bubble.bonusParent.AddComponent<MeshRenderer>();
         bubble.bonusAnimator = go.AddComponent<Animator>();
         bubble.bonusCollider = go.AddComponent<Collider>();
+        CControllerCursorAnchor anchor = go.AddComponent<CControllerCursorAnchor>();
+        anchor.bonusObject = bubble;
+        anchor.isStandard = false;
         bubble.bubbleSoundFX = "bubble_appear";
         bubble.bubbleInteractFX = "bubble_click";
         bubble.bubblePopFX = "bubble_pop";
@@ -347,6 +352,8 @@ public static class Program
     private static ButtonChooseScreen ScreenButton(string name, IGameSubScreen on, string screenName)
     {
         GameObject go = Child(name, on.gameObject);
+        go.transform.localPosition = new Vector3(0f, -100f * on.transform.childCount, 0f);
+        go.AddComponent<CControllerCursorAnchor>();
         go.AddComponent<UIButton>();
         ButtonChooseScreen button = go.AddComponent<ButtonChooseScreen>();
         button.screenName = screenName;
@@ -378,6 +385,8 @@ public static class Program
     private static UIToggle Toggle(string name, GameObject parent, int group)
     {
         GameObject go = Child(name, parent);
+        go.transform.localPosition = new Vector3(0f, 200f - parent.transform.childCount * 50f, 0f);
+        go.AddComponent<CControllerCursorAnchor>();
         UIToggle toggle = go.AddComponent<UIToggle>();
         toggle.group = group;
         go.AddComponent<UIImageButton>();

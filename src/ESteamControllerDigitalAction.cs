@@ -21,5 +21,6 @@ public enum ESteamControllerDigitalAction
     menu_down,
     menu_left,
     menu_right,
-    menu_select
+    menu_select,
+    main_chat
 }
