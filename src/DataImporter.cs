@@ -88,12 +88,17 @@ public class DataImporter
         return news;
     }
 
+    private static string Optional(string field)
+    {
+        return field.Length == 0 ? null : field;
+    }
+
     public static List<Technology> ImportTechnologies(string techText)
     {
         var technologies = new List<Technology>();
         foreach (string[] row in Rows(techText, '|'))
         {
-            technologies.Add(new Technology { id = row[0], name = row[1], gridType = row[2], baseGraphic = row[3] });
+            technologies.Add(new Technology { id = row[0], name = row[1], gridType = row[2], baseGraphic = row[3], number = Optional(row[4]), overlay = Optional(row[5]), isPreEvolved = row[6] == "pre-evolved" });
         }
         return technologies;
     }

@@ -1,4 +1,6 @@
 public enum EAbilityType
 {
-    none
+    none,
+    Burst,
+    Shield
 }

@@ -91,6 +91,10 @@ public class IGame
     {
         this.scenario = scenario;
         this.diseaseType = diseaseType;
+        foreach (string[] row in DataImporter.Rows(DataImporter.ReadData("World/Abilities.txt"), '|'))
+        {
+            Abilities[(EAbilityType)System.Enum.Parse(typeof(EAbilityType), row[0])] = new ActiveAbility { aaTitle = row[1], aaGraphicPc = row[2] };
+        }
     }
 
     public Disease GetMyDisease()

@@ -18,13 +18,15 @@ public class Technology
 
     public string gridType;
 
-    public int number;
+    /// <summary>The sprite of the tech's number, or null when it has none.</summary>
+    public string number;
 
+    /// <summary>The sprite overlaid on the tech's icon, or null when it has none.</summary>
     public string overlay;
 
     public string GetNumber()
     {
-        return number.ToString();
+        return number;
     }
 
     public string GetOverlay()
