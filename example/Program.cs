@@ -25,6 +25,7 @@ public class GameScene
     public CHUDScreen hud;
     public ButtonChooseScreen buttonDisease;
     public ButtonChooseScreen buttonWorld;
+    public ButtonChooseScreen buttonPause;
     public CConfirmOverlay confirm;
     public CInterfaceManager map;
     public List<CountryView> countries = new List<CountryView>();
@@ -218,7 +219,8 @@ public static class Program
         scene.controller.actionSetScreenAssignments = new[] { new CSteamControllerManager.ActionSetScreenAssignment { actionSet = ESteamControllerActionSet.MainGame, screens = new IGameScreen[] { scene.hud } } };
         scene.buttonDisease = ScreenButton("Button_Disease", scene.hud.abilitySubscreen, "DiseaseScreen");
         scene.buttonWorld = ScreenButton("Button_World", scene.hud.abilitySubscreen, "WorldScreen");
-        foreach (string name in new[] { "DiseaseScreen", "WorldScreen" })
+        scene.buttonPause = ScreenButton("Button_Pause", scene.hud.abilitySubscreen, "PauseScreen");
+        foreach (string name in new[] { "DiseaseScreen", "WorldScreen", "PauseScreen", "MPPauseScreen" })
         {
             IGameScreen screen = Screen<IGameScreen>(name, scene);
             screen.initialSubScreens.Add(SubScreen<IGameSubScreen>(name + "_Sub", screen));

@@ -62,6 +62,20 @@ public class NavigationTests : Scene
     }
 
     [Fact]
+    public void PauseOpensTheMultiplayerPauseScreenInAMultiplayerGame()
+    {
+        scene.ui.SetActiveScreen("HUDScreen");
+        CGameManager.gameType = IGame.GameType.VersusMP;
+        scene.buttonPause.SendMessage("OnClick");
+        Assert.Equal("MPPauseScreen", scene.ui.activeScreen.name);
+
+        Press(KeyCode.Escape);
+        CGameManager.gameType = IGame.GameType.Classic;
+        scene.buttonPause.SendMessage("OnClick");
+        Assert.Equal("PauseScreen", scene.ui.activeScreen.name);
+    }
+
+    [Fact]
     public void ADisabledScreenButtonAndBackUnderTheConfirmOverlayDoNothing()
     {
         scene.buttonSetup.GetComponent<UIButton>().isEnabled = false;
