@@ -89,8 +89,10 @@ public class CInterfaceManager : MonoBehaviour
                     World.instance.AddBonusIcon(new BonusIcon(game.GetMyDisease(), view.GetCountry(), BonusIcon.EBonusIconType.COUNTRY_SELECT) { disableAutoHide = true });
             }
         }
-        else if (game.CurrentGameState != IGame.GameState.Setup)
+        else if (game.CurrentGameState != IGame.GameState.Setup && mpCountrySelectGame == game)
         {
+            // The game has left its set-up: the bubbles not chosen go, once.
+            mpCountrySelectGame = null;
             foreach (BonusObject bubble in mpBonuses.FindAll(b => b.type == BonusIcon.EBonusIconType.COUNTRY_SELECT && !b.IsEnding()))
                 bubble.DoHide();
         }

@@ -71,14 +71,25 @@ public class Country
     }
 
     /// <summary>
-    /// The vehicle brings its disease into the country: one person is infected if none was.
+    /// The vehicle brings its disease into the country.
     /// </summary>
     public void VehicleArrived(Vehicle vehicle, int presetInt)
     {
         arrivedVehicles.Add(vehicle);
-        if (vehicle.actingDisease != null && GetLocalDisease(vehicle.actingDisease).allInfected < 1L)
+        if (vehicle.actingDisease != null)
         {
-            TransferPopulation(1.0, EPopulationType.HEALTHY, vehicle.actingDisease, EPopulationType.INFECTED);
+            BringDisease(vehicle.actingDisease);
+        }
+    }
+
+    /// <summary>
+    /// The disease reaches the country: one person is infected if none was.
+    /// </summary>
+    public void BringDisease(Disease disease)
+    {
+        if (GetLocalDisease(disease).allInfected < 1L)
+        {
+            TransferPopulation(1.0, EPopulationType.HEALTHY, disease, EPopulationType.INFECTED);
         }
     }
 

@@ -20,29 +20,32 @@ public class CountryView : MonoBehaviour
     public void AttachColony(ApeColonyObject colony)
     {
         this.colony = colony;
-        colony.transform.parent = transform;
-        CInterfaceManager.instance.scaleObjects.Add(colony);
+        Attach(colony);
     }
 
     public void AttachLab(ApeLabObject lab)
     {
         this.lab = lab;
-        lab.transform.parent = transform;
-        CInterfaceManager.instance.scaleObjects.Add(lab);
+        Attach(lab);
     }
 
     public void AttachCoopLab(CoopLabObject lab)
     {
         coopLab = lab;
-        lab.transform.parent = transform;
-        CInterfaceManager.instance.scaleObjects.Add(lab);
+        Attach(lab);
     }
 
     public void AttachCastle(CastleObject castle)
     {
         this.castle = castle;
-        castle.transform.parent = transform;
-        CInterfaceManager.instance.scaleObjects.Add(castle);
+        Attach(castle);
+    }
+
+    // The marker goes under this view and joins the markers the map scales.
+    private void Attach(ScaleObject marker)
+    {
+        marker.transform.parent = transform;
+        CInterfaceManager.instance.scaleObjects.Add(marker);
     }
 
     /// <summary>

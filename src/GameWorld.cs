@@ -51,8 +51,7 @@ public class GameWorld : World
         }
         foreach (Country country in targetCountries)
         {
-            if (disease.GetLocalDisease(country).allInfected < 1L)
-                country.TransferPopulation(1.0, Country.EPopulationType.HEALTHY, disease, Country.EPopulationType.INFECTED);
+            country.BringDisease(disease);
         }
     }
 }
