@@ -329,6 +329,11 @@ public static class Program
         bubble.bonusParent = Child("Icon", go);
         bubble.iconRenderer = bubble.bonusParent.AddComponent<MeshRenderer>();
         bubble.bonusAnimator = go.AddComponent<Animator>();
+        // The controller's states that end the bubble, each calling DeathCallback at its end.
+        foreach (string state in new[] { "Clicked", "Clicked_MP", "Dead" })
+        {
+            bubble.bonusAnimator.AddState(state, 0.5f, "DeathCallback");
+        }
         bubble.bonusCollider = go.AddComponent<Collider>();
         CControllerCursorAnchor anchor = go.AddComponent<CControllerCursorAnchor>();
         anchor.bonusObject = bubble;

@@ -27,10 +27,6 @@ public class CGameManager
     public static List<ScenarioInformation> OfficialScenarios { get; } = new List<ScenarioInformation>();
 
     /// <summary>
-    /// A game of the current type on a world made from the data files (or the scenario's countries
-    /// and routes), with the local player's disease; then the set-up screen is shown.
-    /// </summary>
-    /// <summary>
     /// The official scenarios, read once from the files that Data/Scenarios/Official.txt lists.
     /// </summary>
     static CGameManager()
@@ -44,6 +40,10 @@ public class CGameManager
         }
     }
 
+    /// <summary>
+    /// A game of the current type on a world made from the data files (or the scenario's countries
+    /// and routes), with the local player's disease; then the set-up screen is shown.
+    /// </summary>
     public static void CreateGame(Scenario scenario, Disease.EDiseaseType diseaseType)
     {
         game = new IGame(scenario, diseaseType);

@@ -4,4 +4,11 @@
 public class CMainSubScreen : IGameSubScreen
 {
     public UIButton buttonBack;
+
+    public override void Initialise()
+    {
+        base.Initialise();
+        if (buttonBack)
+            EventDelegate.Set(buttonBack.onClick, Back);
+    }
 }

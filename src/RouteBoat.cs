@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class RouteBoat
 {
+    private const float HEADING_STEP = 0.01f;
+
     public string from;
 
     public string to;
@@ -20,9 +22,13 @@ public class RouteBoat
         return spline.GetPositionOnSpline(reverse ? 1f - factor : factor);
     }
 
+    /// <summary>
+    /// The heading on the map at the factor: along the spline, or back along it on a reversed route.
+    /// </summary>
     public Quaternion GetOrientationFromSpline(float factor, bool reverse)
     {
-        return Quaternion.identity;
+        Vector3 ahead = GetPositionFromSpline(Mathf.Min(factor + HEADING_STEP, 1f), reverse) - GetPositionFromSpline(Mathf.Max(factor - HEADING_STEP, 0f), reverse);
+        return Quaternion.AngleAxis(Mathf.Atan2(ahead.y, ahead.x) * Mathf.Rad2Deg, Vector3.forward);
     }
 
     public int GetCurrentSegment(float factor, bool reverse)

@@ -1,5 +1,5 @@
 // Stand-in for the game engine's player loop and clock: the host's part calls Engine.Step to run one
-// frame (Start, Update, coroutines, end of frame) and Engine.Reset to begin a fresh scene.
+// frame (Start, Update, coroutines, animators, end of frame) and Engine.Reset to begin a fresh scene.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -8,16 +8,26 @@ namespace UnityEngine
     public static class Engine
     {
         private static readonly List<MonoBehaviour> mBehaviours = new List<MonoBehaviour>();
+        private static readonly List<Animator> mAnimators = new List<Animator>();
         private static bool mbInFrame;
 
         internal static void Register(MonoBehaviour b) => mBehaviours.Add(b);
 
         internal static void Unregister(MonoBehaviour b) => mBehaviours.Remove(b);
 
+        internal static void Play(Animator animator)
+        {
+            if (!mAnimators.Contains(animator))
+            {
+                mAnimators.Add(animator);
+            }
+        }
+
         /// <summary>Forgets every behaviour and clears time, input and saved preferences.</summary>
         public static void Reset()
         {
             mBehaviours.Clear();
+            mAnimators.Clear();
             Time.time = Time.deltaTime = 0f;
             Time.frameCount = 0;
             Input.Reset();
@@ -53,6 +63,13 @@ namespace UnityEngine
                 }
             }
             ResumeAll(false);
+            foreach (Animator animator in mAnimators.ToArray())
+            {
+                if (!animator.Advance(deltaTime))
+                {
+                    mAnimators.Remove(animator);
+                }
+            }
             mbInFrame = false;
             ResumeAll(true);
             Input.EndFrame();

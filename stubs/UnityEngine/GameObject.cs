@@ -176,9 +176,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls the named method on every behaviour of this object, as the engine does.</summary>
+        /// <summary>Calls the named method on every behaviour of this object, as the engine does; an object
+        /// not active in its hierarchy hears nothing.</summary>
         public void SendMessage(string methodName)
         {
+            if (!activeInHierarchy)
+            {
+                return;
+            }
             foreach (Component c in mComponents.ToArray())
             {
                 if (c is MonoBehaviour b && b)

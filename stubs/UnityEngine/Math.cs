@@ -64,6 +64,7 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0f, 0f, 0f);
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 back => new Vector3(0f, 0f, -1f);
+        public static Vector3 forward => new Vector3(0f, 0f, 1f);
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(sqrMagnitude);
 
@@ -120,6 +121,13 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
+        /// <summary>A turn of angle degrees about the axis.</summary>
+        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        {
+            float half = angle * 0.5f / Mathf.Rad2Deg, sin = (float)Math.Sin(half) / axis.magnitude;
+            return new Quaternion(axis.x * sin, axis.y * sin, axis.z * sin, (float)Math.Cos(half));
+        }
+
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -172,6 +180,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Rad2Deg = (float)(180.0 / Math.PI);
+        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Abs(int value) => Math.Abs(value);

@@ -119,20 +119,72 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Keeps its parameters, and plays the states the scene gives it: a state starts when its parameter is
+    /// set on, runs its length at the animator's speed (0 holds it), frame by frame, and then sends its
+    /// end event to the object. Deactivating the object resets the state, as the engine does.
+    /// </summary>
     public class Animator : Behaviour
     {
+        private sealed class State
+        {
+            public string parameter, endEvent;
+            public float length;
+        }
+
         internal readonly List<string> mTriggers = new List<string>();
         internal readonly Dictionary<string, object> mValues = new Dictionary<string, object>();
+        private readonly List<State> mStates = new List<State>();
+        private State mPlaying;
+        private float mfTime;
 
         public float speed { get; set; } = 1f;
 
+        /// <summary>The host's part: a state of the scene's animation controller.</summary>
+        public void AddState(string parameter, float length, string endEvent)
+        {
+            mStates.Add(new State { parameter = parameter, length = length, endEvent = endEvent });
+        }
+
         public void SetTrigger(string name) => mTriggers.Add(name);
 
-        public void SetBool(string name, bool value) => mValues[name] = value;
+        public void SetBool(string name, bool value)
+        {
+            mValues[name] = value;
+            State state = mStates.Find(s => s.parameter == name);
+            if (value && state != null && state != mPlaying)
+            {
+                mPlaying = state;
+                mfTime = 0f;
+                Engine.Play(this);
+            }
+        }
 
         public void SetFloat(string name, float value) => mValues[name] = value;
 
         internal bool GetBool(string name) => mValues.TryGetValue(name, out object v) && (bool)v;
+
+        // Runs a frame of the playing state; false once it has ended (and no other began) or was reset.
+        internal bool Advance(float deltaTime)
+        {
+            if (!this || !gameObject.activeInHierarchy || mPlaying == null)
+            {
+                mPlaying = null;
+                return false;
+            }
+            if (enabled)
+            {
+                mfTime += deltaTime * speed;
+            }
+            if (mfTime < mPlaying.length)
+            {
+                return true;
+            }
+            string endEvent = mPlaying.endEvent;
+            mPlaying = null;
+            gameObject.SendMessage(endEvent);
+            return mPlaying != null;
+        }
     }
 
     /// <summary>An orthographic camera: one world unit is one pixel, the world origin is the screen centre.</summary>

@@ -35,6 +35,7 @@ public class ControllerTests : Scene
         Assert.Equal(1920, COptionsManager.instance.videoSettings.windowWidth);
         Assert.Equal(1080, scene.options.mnTargetResHeight);
         Assert.Equal(2, scene.options.resolutionList.items.Count);
+        Assert.Equal("1920x1080", scene.options.resolutionList.value);
 
         Tap("menu_up");
         Assert.Same(scene.newGameSub.buttonCure.gameObject, Anchored);

@@ -40,12 +40,18 @@ public class BubbleTests : Scene
         Assert.Equal(1, mine.bubblesPopped);
         Assert.Equal(IGame.GameState.InGame, CGameManager.game.CurrentGameState);
         Engine.Step();
-        Assert.True(Bubble("india").IsEnding());
+        BonusObject india = Bubble("india");
+        Assert.True(india.IsEnding());
 
-        china.SendMessage("DeathCallback");
-        Engine.Step();
+        // Each bubble leaves the map at the end of its animation; the game hears of those that hid.
+        for (int i = 0; i < 40; i++)
+            Engine.Step();
         Assert.False(china.gameObject.activeSelf);
-        Assert.DoesNotContain(china, scene.map.mpBonuses);
+        Assert.Empty(scene.map.mpBonuses);
+        Assert.Equal(5, CGameManager.game.hiddenBonusIcons.Count);
+        Assert.DoesNotContain(china.mpBonus, CGameManager.game.hiddenBonusIcons);
+        india.SendMessage("OnMouseDown");
+        Assert.Equal("china", mine.nexus.id);
     }
 
     [Fact]
@@ -113,6 +119,18 @@ public class BubbleTests : Scene
         CGameManager.gameType = IGame.GameType.Cure;
         Engine.Step();
         Assert.True(kept.HasBeenClicked);
+
+        // A paused game holds the hiding bubble's animation; once it runs, the bubble goes.
+        foreach (IGame.EActualSpeed speed in new[] { IGame.EActualSpeed.ACT_PAUSED, IGame.EActualSpeed.ACT_NORMAL })
+        {
+            CGameManager.game.ActualSpeed = speed;
+            fading.ForgetBubbleClick();
+            for (int i = 0; i < 60; i++)
+                Engine.Step();
+            bool held = speed == IGame.EActualSpeed.ACT_PAUSED;
+            Assert.Equal(held, scene.map.mpBonuses.Contains(fading));
+            Assert.Equal(!held, CGameManager.game.hiddenBonusIcons.Contains(fading.mpBonus));
+        }
     }
 
     [Fact]
@@ -158,12 +176,15 @@ public class BoatTests : Scene
         Country uk = World.instance.GetCountry("uk");
         BoatObject boat = Sail("usa", "uk");
         var scales = new List<float> { boat.scaleObject.transform.localScale.x };
+        Quaternion setOff = boat.transform.rotation;
         while (boat.transform.position != new Vector3(8f, 0f, 0f))
         {
             Engine.Step();
             scales.Add(boat.scaleObject.transform.localScale.x);
         }
         Assert.True(scales[0] < 1f && scales.Contains(1f) && scales[scales.Count - 1] < 1f);
+        // The route bends: the boat heads down at first and up at the end.
+        Assert.True(setOff.z < 0f && boat.transform.rotation.z > 0f);
         Assert.Empty(uk.arrivedVehicles);
         Assert.True(boat.diseaseTrail.positionCount > 2);
 
@@ -182,6 +203,8 @@ public class BoatTests : Scene
     {
         BoatObject reverse = Sail("uk", "usa");
         Assert.True(reverse.transform.position.x > 7f);
+        // Turned round: it heads west, back along the route (a turn of over 90 degrees about the map's normal).
+        Assert.True(Mathf.Abs(reverse.transform.rotation.z) > Mathf.Abs(reverse.transform.rotation.w));
         BoatObject lost = Sail("usa", "china");
         Assert.False(lost.gameObject.activeSelf);
     }

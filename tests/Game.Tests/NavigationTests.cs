@@ -44,21 +44,29 @@ public class NavigationTests : Scene
         // No breadcrumb is left: Back changes nothing.
         Press(KeyCode.Escape);
         Assert.True(scene.mainSub.isActive);
+
+        // The sub-screens' Back buttons go back too.
+        scene.buttonNewGame.SendMessage("OnClick");
+        Engine.Step();
+        scene.newGameSub.buttonOfficial.SendMessage("OnClick");
+        scene.newGameSub.buttonStart.SendMessage("OnClick");
+        scene.officialSub.buttonBack.SendMessage("OnClick");
+        Assert.True(scene.newGameSub.isActive);
+        scene.newGameSub.buttonBack.SendMessage("OnClick");
+        Assert.True(scene.mainSub.isActive);
     }
 
     [Fact]
     public void AScreenButtonSwitchesScreenAndBackRestoresTheSubScreensThatWereShowing()
     {
-        scene.buttonNewGame.SendMessage("OnClick");
-        Engine.Step();
         scene.buttonSetup.SendMessage("OnClick");
         Assert.Same(scene.gameSetup, scene.ui.activeScreen);
         Assert.False(scene.mainMenu.gameObject.activeSelf);
 
         Press(KeyCode.Escape);
         Assert.Same(scene.mainMenu, scene.ui.activeScreen);
-        Assert.True(scene.newGameSub.isActive);
-        Assert.False(scene.mainSub.isActive);
+        Assert.True(scene.mainSub.isActive);
+        Assert.False(scene.newGameSub.isActive);
     }
 
     [Fact]

@@ -28,6 +28,7 @@ public class TutorialTests : Scene
         scene.newGameSub.buttonStartTutorial.SendMessage("OnClick");
         Assert.Equal(IGame.GameType.Tutorial, CGameManager.gameType);
         Assert.Equal(Disease.EDiseaseType.TUTORIAL, CGameManager.game.GetMyDisease().diseaseType);
+        Assert.Equal("Tutorial", CGameManager.game.GetMyDisease().name);
         Assert.Same(scene.gameSetup, scene.ui.activeScreen);
         Assert.Equal("1A", TutorialSystem.GetActiveModuleName());
         Assert.True(COptionsManager.instance.mbAutoPause);
@@ -52,6 +53,7 @@ public class TutorialTests : Scene
     [Fact]
     public void TheCureTutorialOpensItsScreensOnlyAtItsSteps()
     {
+        scene.newGameSub.buttonCure.SendMessage("OnClick");
         scene.newGameSub.buttonStartCureTutorial.SendMessage("OnClick");
         Assert.Equal("GameSetupScreen_Cure", scene.ui.activeScreen.name);
         Assert.Equal("C2", TutorialSystem.GetActiveModuleName());
