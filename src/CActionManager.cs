@@ -187,6 +187,7 @@ public class CActionManager : MonoBehaviour
                 // Otherwise the click time is only recorded as the first click.
                 if (Time.time - rightClickTime < 0.3f | flag)
                 {
+                    rightClickTime = -1f;
                     List<ActionDelegate> list = delegates["INPUT_GOBACK"];
                     for (int i = 0; i < list.Count; i++)
                     {
@@ -232,8 +233,9 @@ public class CActionManager : MonoBehaviour
             }
         }
         // Each registered action is checked every frame for its press, hold and release phases.
-        // Any name without a mapping makes the lookups throw.
-        foreach (KeyValuePair<string, List<ActionDelegate>> @delegate in delegates)
+        // Any name without a mapping makes the lookups throw. A copy is walked, so a callback may
+        // add a listener for a new action.
+        foreach (KeyValuePair<string, List<ActionDelegate>> @delegate in new List<KeyValuePair<string, List<ActionDelegate>>>(delegates))
         {
             if (ActionStart(@delegate.Key))
             {
@@ -277,10 +279,12 @@ public class CActionManager : MonoBehaviour
 
     public void ActionCreate(string actionName, KeyCode key1, KeyCode key2, ESteamControllerDigitalAction key3, ESteamControllerDigitalAction key4, ESteamControllerDigitalAction key5, ESteamControllerDigitalAction key6)
     {
-        // Saved keyboard bindings under "_0" and "_1" override the given defaults. Saved
-        // controller bindings "_2" and "_3" are not read back here.
+        // Saved keyboard bindings under "_0" and "_1", and saved controller bindings under "_2"
+        // and "_3", override the given defaults.
         string @string = PlayerPrefs.GetString(actionName + "_0");
         string string2 = PlayerPrefs.GetString(actionName + "_1");
+        string string3 = PlayerPrefs.GetString(actionName + "_2");
+        string string4 = PlayerPrefs.GetString(actionName + "_3");
         if (!string.IsNullOrEmpty(@string))
         {
             // Enum.Parse throws if a saved string is not a KeyCode name.
@@ -289,6 +293,14 @@ public class CActionManager : MonoBehaviour
         if (!string.IsNullOrEmpty(string2))
         {
             key2 = (KeyCode)Enum.Parse(typeof(KeyCode), string2);
+        }
+        if (!string.IsNullOrEmpty(string3))
+        {
+            key3 = (ESteamControllerDigitalAction)Enum.Parse(typeof(ESteamControllerDigitalAction), string3);
+        }
+        if (!string.IsNullOrEmpty(string4))
+        {
+            key4 = (ESteamControllerDigitalAction)Enum.Parse(typeof(ESteamControllerDigitalAction), string4);
         }
         // Add throws if the action already exists, which is why the reset path clears the maps
         // first.

@@ -145,8 +145,10 @@ public class CMainNewSubScreen : CMainSubScreen, ITutorial {
         base.SetActive(b);
         if (b) {
             if (CSteamControllerManager.instance.controllerNavActive) {
-                // On controller, set the game type to whatever it was last time we were on this menu (or classic if it was a MP game).
-                SetGameType(CGameManager.gameType == IGame.GameType.Invalid ? IGame.GameType.Classic : CGameManager.gameType);
+                // On controller, set the game type to whatever it was last time we were on this menu (or classic if it was a MP game
+                //  or the tutorial, and cure after the cure tutorial, so that neither tutorial starts again).
+                IGame.GameType lastType = CGameManager.gameType == IGame.GameType.CureTutorial ? IGame.GameType.Cure : CGameManager.gameType;
+                SetGameType(lastType == IGame.GameType.Invalid || lastType == IGame.GameType.Tutorial ? IGame.GameType.Classic : lastType);
 
             } else {
                 // If using mouse, select the appropriate toggle based on the current game type.
@@ -172,23 +174,24 @@ public class CMainNewSubScreen : CMainSubScreen, ITutorial {
                         currentToggle.value = true;
                         SetGameType(IGame.GameType.SpeedRun);
                         break;
+                    // SetGameType(Tutorial) would start the tutorial again, so Classic, which shows
+                    // the tutorial's start button, is selected.
                     case IGame.GameType.Tutorial:
-                        currentToggle = buttonTutorial;
+                        currentToggle = buttonClassic;
                         currentToggle.value = true;
-                        SetGameType(IGame.GameType.Tutorial);
+                        SetGameType(IGame.GameType.Classic);
                         break;
                     case IGame.GameType.Cure:
                         currentToggle = buttonCure;
                         currentToggle.value = true;
                         SetGameType(IGame.GameType.Cure);
                         break;
-                    // CureTutorial has no toggle of its own, so the cure toggle is highlighted.
-                    // SetGameType(CureTutorial) then calls Forward(), which starts the cure
-                    // tutorial straight away.
+                    // CureTutorial has no toggle of its own, so the cure toggle is highlighted and
+                    // Cure selected; SetGameType(CureTutorial) would start the cure tutorial again.
                     case IGame.GameType.CureTutorial:
                         currentToggle = buttonCure;
                         currentToggle.value = true;
-                        SetGameType(IGame.GameType.CureTutorial);
+                        SetGameType(IGame.GameType.Cure);
                         break;
                 }
             }

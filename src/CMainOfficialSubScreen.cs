@@ -91,7 +91,7 @@ public class CMainOfficialSubScreen : CMainSubScreen {
             // Destroy all scenario buttons before we create more
             if (mpScenarios.Count > 0) {
                 foreach (ScenarioButton script in mpScenarios) {
-                    GameObject.Destroy(script);
+                    GameObject.Destroy(script.gameObject);
                 }
                 mpScenarios.Clear();
             }
@@ -118,12 +118,12 @@ public class CMainOfficialSubScreen : CMainSubScreen {
                 string compare = scenario.id;
 
                 // Takes the first five characters so ids starting with "cure_" are caught; ids of
-                // four characters or fewer stay whole.
-                if (compare.Length > 4) {
+                // four characters or fewer stay whole. A null id is left out, as in the count above.
+                if (compare != null && compare.Length > 4) {
                     compare = compare.Substring(0, 5);
                 }
 
-                if (compare != "cure_"
+                if (compare != null && compare != "cure_"
                     && scenario.id != "cure") {
 
                     if (local.HasUnlockedScenario(scenario.id)) {

@@ -715,8 +715,9 @@ public class CSteamControllerManager : MonoBehaviour
     // Snap cursor to anchor position
     if (currentCursorAnchor != null)
     {
-      // Bubble anchors are projected with the bubble camera and all others with the UI camera.
-      Vector3 anchorPosition = (currentCursorAnchor.bonusObject == null ? uiCamera : bubbleCamera).WorldToScreenPoint(currentCursorAnchor.transform.position);
+      // Bubble anchors are projected with the bubble camera and all others, popup messages too,
+      // with the UI camera.
+      Vector3 anchorPosition = (currentCursorAnchor.bonusObject == null || currentCursorAnchor.isPopupMessage ? uiCamera : bubbleCamera).WorldToScreenPoint(currentCursorAnchor.transform.position);
 
       // The anchor is dropped if it becomes invalid or leaves the screen, or during a bubble pan
       // when the player pushes while the bubble has moved and the smoothed cursor is already
@@ -972,23 +973,22 @@ public class CSteamControllerManager : MonoBehaviour
   }
   private int searchNearestCount = 0;
 
-  private Dictionary<CControllerCursorAnchor, bool> cursorAnchorValidity = new Dictionary<CControllerCursorAnchor, bool>();
+  private Dictionary<(CControllerCursorAnchor, bool, bool), bool> cursorAnchorValidity = new Dictionary<(CControllerCursorAnchor, bool, bool), bool>();
   private int lastValidityCheck = -1;
   private bool CursorAnchorValid(CControllerCursorAnchor anchor, bool bubble = false, bool anyType = false)
   {
-    // Validity is cached per anchor per frame and keyed by anchor only. The first query of a frame
-    // fixes the result for later queries with different bubble or anyType flags.
+    // Validity is cached per frame for each anchor and each pair of bubble and anyType flags.
     if (lastValidityCheck != Time.frameCount)
     {
       cursorAnchorValidity.Clear();
       lastValidityCheck = Time.frameCount;
     }
-    if (!cursorAnchorValidity.TryGetValue(anchor, out bool validity))
+    if (!cursorAnchorValidity.TryGetValue((anchor, bubble, anyType), out bool validity))
     {
       // Without anyType, a bubble query accepts only anchors that have a bonusObject, and a normal
       // query accepts only those without one.
       validity = anchor.gameObject.activeInHierarchy && (anyType || bubble == (anchor.bonusObject != null)) && anchor.isValid;
-      cursorAnchorValidity[anchor] = validity;
+      cursorAnchorValidity[(anchor, bubble, anyType)] = validity;
     }
     return validity;
   }

@@ -120,11 +120,11 @@ public class LobbyPlayerStatsUI : MonoBehaviour {
             return gs2.useCount.CompareTo(gs1.useCount);
         });
 
-        // With every count at zero, the display falls back to bacteria; that lookup returns null
+        // With every count at zero, the display falls back to bacteria, or keeps the first disease
         // when bacteria is not among possibleDiseases.
         DiseaseStat mostUsedDiseaseStat = diseaseStats[0];
         if (mostUsedDiseaseStat.useCount == 0) {
-            mostUsedDiseaseStat = diseaseStats.Find(_d => _d.diseaseType == Disease.EDiseaseType.BACTERIA);
+            mostUsedDiseaseStat = diseaseStats.Find(_d => _d.diseaseType == Disease.EDiseaseType.BACTERIA) ?? mostUsedDiseaseStat;
         }
 
         mpBacteriaLabel.text = CGameManager.GetDiseaseNameLoc(mostUsedDiseaseStat.diseaseType);

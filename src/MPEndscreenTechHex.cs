@@ -134,7 +134,7 @@ public class MPEndscreenTechHex : MonoBehaviour
 
             if (!customOverlayMaterialCopy)
             {
-                customOverlayMaterialCopy = new Material(customIcon.material);
+                customOverlayMaterialCopy = new Material(customOverlay.material);
                 customOverlay.material = customOverlayMaterialCopy;
             }
             customOverlay.mainTexture = technology.customOverlay;

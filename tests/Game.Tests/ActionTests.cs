@@ -36,8 +36,10 @@ public class ActionTests : Scene
     public void SavedBindingsWinOverTheDefaultsUntilReset()
     {
         PlayerPrefs.SetString("INPUT_EXIT_0", "B");
+        PlayerPrefs.SetString("INPUT_EXIT_3", "menu_left");
         GameScene scene = StartScene();
         Assert.Equal(KeyCode.B, scene.actions.ActionGetKey("INPUT_EXIT"));
+        Assert.Equal(ESteamControllerDigitalAction.menu_left, scene.actions.ActionGetController("INPUT_EXIT", true));
         Assert.Equal("Return", PlayerPrefs.GetString("INPUT_CONTINUE_0"));
 
         scene.actions.ActionReplace("INPUT_CONTINUE", KeyCode.C, true);
@@ -73,6 +75,20 @@ public class ActionTests : Scene
         Click(0, 0.1f);
         Click(0, 0.1f);
         Assert.Equal(new[] { "accept START" }, heard);
+    }
+
+    [Fact]
+    public void AListenerMayListenToANewActionWhileTheActionsAreChecked()
+    {
+        GameScene scene = StartScene();
+        var listener = new GameObject("Listener");
+        scene.actions.ActionCreate("INPUT_NEW", KeyCode.V, KeyCode.None, ESteamControllerDigitalAction.none, ESteamControllerDigitalAction.none, ESteamControllerDigitalAction.none, ESteamControllerDigitalAction.none);
+        scene.actions.AddListener("INPUT_CONTINUE", t => Listen(scene.actions, "INPUT_NEW", "new", listener, 10), listener, 10);
+
+        Press(KeyCode.Return);
+        Press(KeyCode.V);
+
+        Assert.Equal(new[] { "new START", "new CONTINUE", "new STOP" }, heard);
     }
 
     [Fact]

@@ -53,6 +53,18 @@ public class ControllerTests : Scene
     }
 
     [Fact]
+    public void WithAControllerTheModesReopenAfterATutorialWithoutStartingIt()
+    {
+        Tap("menu_up");
+        Press(KeyCode.Escape);
+        CGameManager.gameType = IGame.GameType.Tutorial;
+        scene.buttonNewGame.SendMessage("OnClick");
+        Engine.Step();
+        Assert.Equal(IGame.GameType.Classic, CGameManager.gameType);
+        Assert.Null(CGameManager.game);
+    }
+
+    [Fact]
     public void AnEdgeNeedsAFrameWithThePreviousStateAndAnInactiveActionReportsNothing()
     {
         SteamController.SetDigitalAction("world_select", true);
@@ -149,5 +161,23 @@ public class ControllerTests : Scene
         Engine.Step();
         Assert.Null(controller.currentCursorAnchor);
         Assert.False(controller.controllerActive);
+    }
+
+    [Fact]
+    public void AFlickSnapsToAPopupMessageWhereTheUICameraShowsIt()
+    {
+        scene.newGameSub.buttonStart.SendMessage("OnClick");
+        scene.ui.SetActiveScreen("HUDScreen");
+        controller.bubbleCamera = new GameObject("BubbleCamera").AddComponent<Camera>();
+        controller.bubbleCamera.transform.position = new Vector3(5000f, 0f, 0f);
+        Engine.Step();
+        foreach (CControllerCursorAnchor anchor in controller.cursorAnchors)
+            anchor.isPopupMessage = anchor.bonusObject != null;
+        SteamController.SetAnalogAction("main_cursor_swipe", 10f, -5.6f);
+        Engine.Step();
+        SteamController.SetAnalogAction("main_cursor_swipe", 26.6f, -15f);
+        Engine.Step();
+
+        Assert.True(controller.currentCursorAnchor.isPopupMessage);
     }
 }

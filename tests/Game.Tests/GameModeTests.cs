@@ -84,6 +84,27 @@ public class GameModeTests : Scene
     }
 
     [Fact]
+    public void ReopeningTheScreenAfterATutorialShowsTheModesWithoutStartingItAgain()
+    {
+        Press(KeyCode.Escape);
+        CGameManager.gameType = IGame.GameType.Tutorial;
+        scene.buttonNewGame.SendMessage("OnClick");
+        Engine.Step();
+        Assert.True(modes.buttonClassic.value);
+        Assert.True(modes.buttonStartTutorial.gameObject.activeSelf);
+
+        Press(KeyCode.Escape);
+        CGameManager.gameType = IGame.GameType.CureTutorial;
+        scene.buttonNewGame.SendMessage("OnClick");
+        Engine.Step();
+        Assert.True(modes.curePanel.activeSelf);
+        Assert.Equal(IGame.GameType.Cure, CGameManager.gameType);
+
+        Assert.Null(CGameManager.game);
+        Assert.True(modes.isActive);
+    }
+
+    [Fact]
     public void ReopeningTheScreenRestoresTheLastMode()
     {
         modes.buttonOfficial.SendMessage("OnClick");

@@ -74,6 +74,10 @@ public class LobbyAndEndScreenTests : Scene
         Assert.Equal("Bacteria", stats.mpBacteriaLabel.text);
         Assert.Equal("disease_bacteria", stats.mpBacteriaIcon.spriteName);
         Assert.Equal("g1", stats.geneItems[0].geneLabel.text);
+
+        // Without bacteria among the choices the first one stays.
+        stats.Populate(IGame.GameType.CoopMP, 0, player, new List<Disease.EDiseaseType> { Disease.EDiseaseType.VIRUS, Disease.EDiseaseType.FUNGUS }, Genes);
+        Assert.Equal("Virus", stats.mpBacteriaLabel.text);
     }
 
     private MPEndscreenTechHex Hex() => Make<MPEndscreenTechHex>(h =>
@@ -86,6 +90,7 @@ public class LobbyAndEndScreenTests : Scene
         h.customIcon.material = new Material();
         h.overlay = Sprite();
         h.customOverlay = new GameObject("CustomOverlay").AddComponent<UITexture>();
+        h.customOverlay.material = new Material();
         h.number = Sprite();
     });
 

@@ -62,6 +62,23 @@ public class OfficialScenarioTests : Scene
     }
 
     [Fact]
+    public void AScenarioWithoutAnIdIsLeftOutOfTheList()
+    {
+        var unnamed = new ScenarioInformation { scenName = "Speed tutorial" };
+        CGameManager.OfficialScenarios.Add(unnamed);
+        try
+        {
+            Open();
+            Assert.Equal(3, Listed().Count);
+            Assert.Equal("8%", official.progressLabel.text);
+        }
+        finally
+        {
+            CGameManager.OfficialScenarios.Remove(unnamed);
+        }
+    }
+
+    [Fact]
     public void AStarOnADefaultScenarioUnlocksAllNewestFirstWithTheirProgress()
     {
         PlayerPrefs.SetString("ScenarioStars_outbreak", "2,1,0");
