@@ -31,8 +31,6 @@ public class CInterfaceManager : MonoBehaviour
 
     public List<Country> destroyedNexuses = new List<Country>();
 
-    private List<GameObject> recycled = new List<GameObject>();
-
     private HashSet<Vehicle> shownVehicles = new HashSet<Vehicle>();
 
     private IGame mpCountrySelectGame;
@@ -116,13 +114,12 @@ public class CInterfaceManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides a bubble or boat that is done and keeps it.
+    /// Hides a bubble or boat that is done.
     /// </summary>
     public void RecycleObject(GameObject obj)
     {
         obj.SetActive(false);
         mpBonuses.Remove(obj.GetComponent<BonusObject>());
-        recycled.Add(obj);
     }
 
     public void DestroyNexus(Country country)
