@@ -82,8 +82,7 @@ public class CActionManager : MonoBehaviour
     private float leftClickTime;
 
     /// <summary>
-    /// The Update loop uses a literal 0.3 rather than this constant, so changing it alone has no
-    /// effect there.
+    /// Two clicks closer together than this many seconds make a double click.
     /// </summary>
     public const float DOUBLE_CLICK_THRESHOLD = 0.3f;
 
@@ -185,7 +184,7 @@ public class CActionManager : MonoBehaviour
             {
                 // Two right clicks within 0.3 seconds, or a controller back press, trigger back.
                 // Otherwise the click time is only recorded as the first click.
-                if (Time.time - rightClickTime < 0.3f | flag)
+                if (Time.time - rightClickTime < DOUBLE_CLICK_THRESHOLD | flag)
                 {
                     rightClickTime = -1f;
                     List<ActionDelegate> list = delegates["INPUT_GOBACK"];
@@ -211,7 +210,7 @@ public class CActionManager : MonoBehaviour
         // widgets do not start a double-click.
         if (delegates.ContainsKey("INPUT_ACCEPT") && (Input.GetMouseButtonUp(0) || CSteamControllerManager.instance.GetActionUp(CSteamControllerManager.instance.currentSelectAction)) && !UICamera.hoveredObject)
         {
-            if (Time.time - leftClickTime < 0.3f)
+            if (Time.time - leftClickTime < DOUBLE_CLICK_THRESHOLD)
             {
                 // Resetting the time stops a third quick click from counting as another
                 // double-click.

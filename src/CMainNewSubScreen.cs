@@ -205,7 +205,7 @@ public class CMainNewSubScreen : CMainSubScreen, ITutorial {
     /// </summary>
     private void ToggleClick() {
         if (currentToggle != null) {
-            if (CSteamControllerManager.instance.controllerNavActive || ((lastClicked == currentToggle) && lastClicked.value && ((Time.realtimeSinceStartup - clickTime) < 0.3f))) {
+            if (CSteamControllerManager.instance.controllerNavActive || ((lastClicked == currentToggle) && lastClicked.value && ((Time.realtimeSinceStartup - clickTime) < CActionManager.DOUBLE_CLICK_THRESHOLD))) {
                 Forward();
                 return;
             } else {

@@ -288,7 +288,7 @@ public class CMainOfficialSubScreen : CMainSubScreen {
 
         // A double-click within 0.3 s on the selected scenario starts it; locked ones are then
         // refused by RunScenarioStartup.
-        if (mpCurrentScenario == button && (Time.realtimeSinceStartup - clickTime < 0.3f)) {
+        if (mpCurrentScenario == button && (Time.realtimeSinceStartup - clickTime < CActionManager.DOUBLE_CLICK_THRESHOLD)) {
             SetCurrentScenario(mpCurrentScenario.scenario);
 
             RunScenarioStartup();
