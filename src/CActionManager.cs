@@ -177,14 +177,14 @@ public class CActionManager : MonoBehaviour
     {
         if (delegates.ContainsKey("INPUT_GOBACK"))
         {
-            bool flag = CSteamControllerManager.instance.GetActionUp(ESteamControllerDigitalAction.main_back_deselect);
+            bool controllerBack = CSteamControllerManager.instance.GetActionUp(ESteamControllerDigitalAction.main_back_deselect);
             // The bitwise OR makes the controller back button count even on frames without a right
             // click.
-            if (Input.GetMouseButtonUp(1) | flag)
+            if (Input.GetMouseButtonUp(1) | controllerBack)
             {
                 // Two right clicks within 0.3 seconds, or a controller back press, trigger back.
                 // Otherwise the click time is only recorded as the first click.
-                if (Time.time - rightClickTime < DOUBLE_CLICK_THRESHOLD | flag)
+                if (Time.time - rightClickTime < DOUBLE_CLICK_THRESHOLD | controllerBack)
                 {
                     rightClickTime = -1f;
                     List<ActionDelegate> list = delegates["INPUT_GOBACK"];
@@ -215,13 +215,13 @@ public class CActionManager : MonoBehaviour
                 // Resetting the time stops a third quick click from counting as another
                 // double-click.
                 leftClickTime = -1f;
-                List<ActionDelegate> list2 = delegates["INPUT_ACCEPT"];
-                for (int j = 0; j < list2.Count; j++)
+                List<ActionDelegate> list = delegates["INPUT_ACCEPT"];
+                for (int i = 0; i < list.Count; i++)
                 {
-                    ActionDelegate actionDelegate2 = list2[j];
-                    if (actionDelegate2.gameObject.activeInHierarchy)
+                    ActionDelegate actionDelegate = list[i];
+                    if (actionDelegate.gameObject.activeInHierarchy)
                     {
-                        actionDelegate2.callback(ActionType.START);
+                        actionDelegate.callback(ActionType.START);
                         break;
                     }
                 }
@@ -234,42 +234,42 @@ public class CActionManager : MonoBehaviour
         // Each registered action is checked every frame for its press, hold and release phases.
         // Any name without a mapping makes the lookups throw. A copy is walked, so a callback may
         // add a listener for a new action.
-        foreach (KeyValuePair<string, List<ActionDelegate>> @delegate in new List<KeyValuePair<string, List<ActionDelegate>>>(delegates))
+        foreach (KeyValuePair<string, List<ActionDelegate>> listeners in new List<KeyValuePair<string, List<ActionDelegate>>>(delegates))
         {
-            if (ActionStart(@delegate.Key))
+            if (ActionStart(listeners.Key))
             {
-                for (int k = 0; k < @delegate.Value.Count; k++)
+                for (int i = 0; i < listeners.Value.Count; i++)
                 {
-                    ActionDelegate actionDelegate3 = @delegate.Value[k];
-                    if (actionDelegate3.gameObject.activeInHierarchy)
+                    ActionDelegate actionDelegate = listeners.Value[i];
+                    if (actionDelegate.gameObject.activeInHierarchy)
                     {
-                        actionDelegate3.callback(ActionType.START);
+                        actionDelegate.callback(ActionType.START);
                         break;
                     }
                 }
             }
-            if (ActionContinue(@delegate.Key))
+            if (ActionContinue(listeners.Key))
             {
-                for (int l = 0; l < @delegate.Value.Count; l++)
+                for (int i = 0; i < listeners.Value.Count; i++)
                 {
-                    ActionDelegate actionDelegate4 = @delegate.Value[l];
-                    if (actionDelegate4.gameObject.activeInHierarchy)
+                    ActionDelegate actionDelegate = listeners.Value[i];
+                    if (actionDelegate.gameObject.activeInHierarchy)
                     {
-                        actionDelegate4.callback(ActionType.CONTINUE);
+                        actionDelegate.callback(ActionType.CONTINUE);
                         break;
                     }
                 }
             }
-            if (!ActionStop(@delegate.Key))
+            if (!ActionStop(listeners.Key))
             {
                 continue;
             }
-            for (int m = 0; m < @delegate.Value.Count; m++)
+            for (int i = 0; i < listeners.Value.Count; i++)
             {
-                ActionDelegate actionDelegate5 = @delegate.Value[m];
-                if (actionDelegate5.gameObject.activeInHierarchy)
+                ActionDelegate actionDelegate = listeners.Value[i];
+                if (actionDelegate.gameObject.activeInHierarchy)
                 {
-                    actionDelegate5.callback(ActionType.STOP);
+                    actionDelegate.callback(ActionType.STOP);
                     break;
                 }
             }
@@ -280,26 +280,26 @@ public class CActionManager : MonoBehaviour
     {
         // Saved keyboard bindings under "_0" and "_1", and saved controller bindings under "_2"
         // and "_3", override the given defaults.
-        string @string = PlayerPrefs.GetString(actionName + "_0");
-        string string2 = PlayerPrefs.GetString(actionName + "_1");
-        string string3 = PlayerPrefs.GetString(actionName + "_2");
-        string string4 = PlayerPrefs.GetString(actionName + "_3");
-        if (!string.IsNullOrEmpty(@string))
+        string savedKey1 = PlayerPrefs.GetString(actionName + "_0");
+        string savedKey2 = PlayerPrefs.GetString(actionName + "_1");
+        string savedKey3 = PlayerPrefs.GetString(actionName + "_2");
+        string savedKey4 = PlayerPrefs.GetString(actionName + "_3");
+        if (!string.IsNullOrEmpty(savedKey1))
         {
             // Enum.Parse throws if a saved string is not a KeyCode name.
-            key1 = (KeyCode)Enum.Parse(typeof(KeyCode), @string);
+            key1 = (KeyCode)Enum.Parse(typeof(KeyCode), savedKey1);
         }
-        if (!string.IsNullOrEmpty(string2))
+        if (!string.IsNullOrEmpty(savedKey2))
         {
-            key2 = (KeyCode)Enum.Parse(typeof(KeyCode), string2);
+            key2 = (KeyCode)Enum.Parse(typeof(KeyCode), savedKey2);
         }
-        if (!string.IsNullOrEmpty(string3))
+        if (!string.IsNullOrEmpty(savedKey3))
         {
-            key3 = (ESteamControllerDigitalAction)Enum.Parse(typeof(ESteamControllerDigitalAction), string3);
+            key3 = (ESteamControllerDigitalAction)Enum.Parse(typeof(ESteamControllerDigitalAction), savedKey3);
         }
-        if (!string.IsNullOrEmpty(string4))
+        if (!string.IsNullOrEmpty(savedKey4))
         {
-            key4 = (ESteamControllerDigitalAction)Enum.Parse(typeof(ESteamControllerDigitalAction), string4);
+            key4 = (ESteamControllerDigitalAction)Enum.Parse(typeof(ESteamControllerDigitalAction), savedKey4);
         }
         // Add throws if the action already exists, which is why the reset path clears the maps
         // first.
