@@ -44,8 +44,8 @@ public class CMainOfficialSubScreen : CMainSubScreen {
 
         EventDelegate.Set(scenarioContinue.onClick, RunScenarioStartup);
         EventDelegate.Set(moreInfoButton.onClick, MoreInfo);
-        CActionManager.instance.AddListener("INPUT_UP", new Action<CActionManager.ActionType>(OnUpInput), gameObject);
-        CActionManager.instance.AddListener("INPUT_DOWN", new Action<CActionManager.ActionType>(OnDownInput), gameObject);
+        CActionManager.instance.AddListener("INPUT_UP", OnUpInput, gameObject);
+        CActionManager.instance.AddListener("INPUT_DOWN", OnDownInput, gameObject);
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -19,14 +18,10 @@ public class IGameSubScreen : MonoBehaviour
         
         // Listeners are tied to this GameObject. Go back and exit pass an extra -1 that accept and
         // continue do not.
-        CActionManager.instance.AddListener("INPUT_ACCEPT", new Action<CActionManager.ActionType>(Forward), 
-            gameObject);
-        CActionManager.instance.AddListener("INPUT_CONTINUE", new Action<CActionManager.ActionType>(Forward), 
-            gameObject);
-        CActionManager.instance.AddListener("INPUT_GOBACK", new Action<CActionManager.ActionType>(Back), 
-            gameObject, -1);
-        CActionManager.instance.AddListener("INPUT_EXIT", new Action<CActionManager.ActionType>(Back), 
-            gameObject, -1);
+        CActionManager.instance.AddListener("INPUT_ACCEPT", Forward, gameObject);
+        CActionManager.instance.AddListener("INPUT_CONTINUE", Forward, gameObject);
+        CActionManager.instance.AddListener("INPUT_GOBACK", Back, gameObject, -1);
+        CActionManager.instance.AddListener("INPUT_EXIT", Back, gameObject, -1);
     }
 
     protected virtual void Back(CActionManager.ActionType type)

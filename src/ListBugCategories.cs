@@ -11,7 +11,7 @@ public class ListBugCategories : MonoBehaviour
 
     private IEnumerator Start()
     {
-        EventDelegate.Add(list.onSelect, new EventDelegate.Callback(DoSomethingCool));
+        EventDelegate.Add(list.onSelect, DoSomethingCool);
         
         list.AddHeader("Header 1");
         list.AddElement("Choice 1", true);

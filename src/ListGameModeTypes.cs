@@ -10,7 +10,7 @@ public class ListGameModeTypes : MonoBehaviour
 
     private IEnumerator Start()
     {
-        EventDelegate.Add(list.onSelect, new EventDelegate.Callback(DoSomethingCool));
+        EventDelegate.Add(list.onSelect, DoSomethingCool);
         
         list.AddElement(CLocalisationManager.GetText("FE_Game_Mode_Classic", 
             CLocalisationManager.ETextType.EAllText), true);

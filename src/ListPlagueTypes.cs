@@ -11,7 +11,7 @@ public class ListPlagueTypes : MonoBehaviour
 
     private IEnumerator Start()
     {
-        EventDelegate.Add(list.onSelect, new EventDelegate.Callback(DoSomethingCool));
+        EventDelegate.Add(list.onSelect, DoSomethingCool);
         
         list.AddElement(CLocalisationManager.GetText("Bacteria", 
             CLocalisationManager.ETextType.EAllText), true);

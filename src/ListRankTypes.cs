@@ -10,7 +10,7 @@ public class ListRankTypes : MonoBehaviour
 
     private IEnumerator Start()
     {
-        EventDelegate.Add(list.onSelect, new EventDelegate.Callback(DoSomethingCool));
+        EventDelegate.Add(list.onSelect, DoSomethingCool);
         
         list.AddElement(CLocalisationManager.GetText("FE_Ranking_Local", 
             CLocalisationManager.ETextType.EAllText), true);

@@ -7,7 +7,7 @@ public class ListResolutions : MonoBehaviour
 
     private IEnumerator Start()
     {
-        EventDelegate.Add(list.onSelect, new EventDelegate.Callback(DoSomethingCool));
+        EventDelegate.Add(list.onSelect, DoSomethingCool);
         
         // Headers group resolutions by aspect ratio. These entries are plain strings and are not
         // localised.

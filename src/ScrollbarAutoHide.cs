@@ -14,14 +14,13 @@ public class ScrollbarAutoHide : MonoBehaviour
     // Unity Callbacks
     public void Awake()
     {
-        contents.panel.onChange += new UIPanel.OnChangeDelegate(OnPanelChange);
+        contents.panel.onChange += OnPanelChange;
     }
 
     public void OnDestroy()
     {
-        // A new delegate for the same method and target compares equal, so this removes the
-        // handler added in Awake.
-        contents.panel.onChange -= new UIPanel.OnChangeDelegate(OnPanelChange);
+        // The method group makes a delegate equal to the one added in Awake, so this removes it.
+        contents.panel.onChange -= OnPanelChange;
     }
 
     // Private Methods
