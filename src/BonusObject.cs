@@ -333,7 +333,7 @@ public class BonusObject : ScaleObject
 
 	public static BonusObject CreateBonus(BonusIcon.EBonusIconType type,Disease owner)
 	{
-		BonusObject infoIconObj = (BonusObject)GameObject.Instantiate(CInterfaceManager.instance.GetBonusTemplate(type,CNetworkManager.network.LocalPlayerInfo.disease==owner));
+		BonusObject infoIconObj = GameObject.Instantiate(CInterfaceManager.instance.GetBonusTemplate(type,CNetworkManager.network.LocalPlayerInfo.disease==owner));
 		infoIconObj.transform.parent = CInterfaceManager.instance.transform;
 		infoIconObj.owner = owner;
 		infoIconObj.lifeMax = 6.25f;

@@ -149,7 +149,7 @@ public class CMainOfficialSubScreen : CMainSubScreen {
                 SetCurrentScenario(mpCurrentScenario.scenario);
             }
 
-            float progress = (float)tickCount / (float)maxCount;
+            float progress = (float)tickCount / maxCount;
 
             progressBar.value = progress;
             // The percentage is truncated, e.g. 0.999 shows as 99%.

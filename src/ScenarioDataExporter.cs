@@ -37,7 +37,6 @@ public static class ScenarioDataExporter
         scenario.scenEndMessageText = ReplaceReturnswithLineBreak(scenario.scenEndMessageText);
         scenario.scenEndGameTagline = ReplaceReturnswithLineBreak(scenario.scenEndGameTagline);
 
-        string outputString = string.Empty;
         using (var sw = new StringWriter())
         {
             sw.WriteLine("Scenario Information:");
@@ -79,9 +78,7 @@ public static class ScenarioDataExporter
             sw.WriteLine(" scen_end_message_title:{0}", scenario.scenEndMessageTitle);
             sw.WriteLine(" scen_end_message_text:{0}", scenario.scenEndMessageText);
             sw.WriteLine(" scen_end_game_tagline:{0}", scenario.scenEndGameTagline);
-            outputString = sw.ToString();
+            return sw.ToString();
         }
-
-        return outputString;
     }
 }

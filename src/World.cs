@@ -740,7 +740,7 @@ public abstract class World
         actingDisease.daysSinceGlobalDrone = 0;
         // Raises the threshold 4% per reset, truncated to int. For example, 100 becomes 104, but
         // any threshold of 24 or less stays unchanged (24 * 1.04 = 24.96 becomes 24).
-        actingDisease.droneThreshold = (int)((float)actingDisease.droneThreshold * 1.04f);
+        actingDisease.droneThreshold = (int)(actingDisease.droneThreshold * 1.04f);
     }
 
     /// <summary>
@@ -778,10 +778,9 @@ public abstract class World
                     // ratio 0.5 gives 100 - 20 * 0.5 = 90. Max(0, ...) stops a drop in deaths from
                     // enlarging the horde.
                     apes = (long)(apes - Mathf.Max(0f, localDisease.apeDeadPopulation - enteringDead) * hordeRatio);
-                    stashed = apes;
                     // Whatever TransferPopulation returns is subtracted before the amount is added
                     // to apeHordeStash.
-                    stashed = (long)(stashed - from.TransferPopulation(stashed, Country.EPopulationType.APE_INFECTED, disease));
+                    stashed = (long)(apes - from.TransferPopulation(apes, Country.EPopulationType.APE_INFECTED, disease));
                     disease.apeHordeStash += stashed;
                 }
                 else if (from == null && to != null)
@@ -799,10 +798,9 @@ public abstract class World
                 {
                     LocalDisease fromLocalDisease = from.GetLocalDisease(disease);
                     apes = (long)(apes - Mathf.Max(0f, fromLocalDisease.apeDeadPopulation - enteringDead) * hordeRatio);
-                    long moving = apes;
                     // The amount placed in the destination is the horde size less whatever the
                     // source transfer returns.
-                    moving = (long)(moving - from.TransferPopulation(moving, Country.EPopulationType.APE_INFECTED, disease));
+                    long moving = (long)(apes - from.TransferPopulation(apes, Country.EPopulationType.APE_INFECTED, disease));
                     to.TransferPopulation(moving, Country.EPopulationType.NONE, disease, Country.EPopulationType.APE_INFECTED);
                     enteringDead = to.GetLocalDisease(disease).apeDeadPopulation;
                 }
