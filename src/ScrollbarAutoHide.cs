@@ -28,12 +28,12 @@ public class ScrollbarAutoHide : MonoBehaviour
     {
         // The elements stay visible only when the panel can move along an axis this component
         // watches. A vertical-only bar ignores horizontal overflow.
-        bool flag = (contents.shouldMoveVertically && vertical) || 
-                    (contents.shouldMoveHorizontally && horizontal);
+        bool canScroll = (contents.shouldMoveVertically && vertical) || 
+                         (contents.shouldMoveHorizontally && horizontal);
         
-        foreach (GameObject gameObject in scrollbarElements)
+        foreach (GameObject element in scrollbarElements)
         {
-            gameObject.SetActive(flag);
+            element.SetActive(canScroll);
         }
     }
 }

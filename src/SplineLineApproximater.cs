@@ -79,7 +79,7 @@ public class SplineLineApproximater : MonoBehaviour
         // spacing 1 gives 8 points, a step of 1/7, and samples running from 0 toward 1.
         int numNodes = Mathf.CeilToInt(Mathf.Clamp(spline.Length / nodeDistance, 2f, 100f));
         float step = 1f / (numNodes - 1);
-        float num3 = 0f;
+        float t = 0f;
         
         currentColor = lineColor;
         lineRenderer.startColor = lineColor;
@@ -88,8 +88,8 @@ public class SplineLineApproximater : MonoBehaviour
         
         for (int i = 0; i < numNodes; i++)
         {
-            lineRenderer.SetPosition(i, spline.GetPositionOnSpline(num3));
-            num3 += step;
+            lineRenderer.SetPosition(i, spline.GetPositionOnSpline(t));
+            t += step;
         }
         
         Vector2 mainTextureScale = lineRenderer.material.mainTextureScale;

@@ -647,18 +647,18 @@ public abstract class World
     {
         // Matches are collected first and removed afterwards, because removing from fortCountries
         // during the forward loop would skip the element after each removal.
-        List<Country> list = new List<Country>();
+        List<Country> destroyed = new List<Country>();
         for (int i = 0; i < fortCountries.Count; i++)
         {
             if (fortCountries[i].fortState == EFortState.FORT_DESTROYED)
             {
-                list.Add(fortCountries[i]);
+                destroyed.Add(fortCountries[i]);
             }
         }
-        for (int j = 0; j < list.Count; j++)
+        for (int j = 0; j < destroyed.Count; j++)
         {
-            fortCountries.Remove(list[j]);
-            destroyedForts.Add(list[j]);
+            fortCountries.Remove(destroyed[j]);
+            destroyedForts.Add(destroyed[j]);
         }
     }
 
@@ -818,12 +818,12 @@ public abstract class World
         if (technology != null)
         {
             disease.mutatedThisTurn = true;
-            StringParameter parameter = new StringParameter("disease.name", null);
-            StringParameter parameter2 = new StringParameter(null, technology.name);
+            StringParameter diseaseName = new StringParameter("disease.name", null);
+            StringParameter techName = new StringParameter(null, technology.name);
             // The %s markers are filled by the two StringParameters, and {0} is filled here with
             // the grid type.
-            ParameterisedString text = new ParameterisedString(string.Format("%s has mutated and developed the %s {0} without using DNA points", technology.gridType), parameter, parameter2);
-            ParameterisedString title = new ParameterisedString(string.Format("%s {0} mutated", technology.gridType), parameter2);
+            ParameterisedString text = new ParameterisedString(string.Format("%s has mutated and developed the %s {0} without using DNA points", technology.gridType), diseaseName, techName);
+            ParameterisedString title = new ParameterisedString(string.Format("%s {0} mutated", technology.gridType), techName);
             // In multiplayer only the local player's own disease gets a popup, with a different
             // image.
             if (!CGameManager.IsMultiplayerGame)
@@ -848,12 +848,12 @@ public abstract class World
         if (technology != null)
         {
             disease.mutatedThisTurn = true;
-            StringParameter parameter = new StringParameter("disease.name");
-            StringParameter parameter2 = new StringParameter(null, technology.name);
-            string key = "MP_Mutation_Devolve_" + technology.gridType.ToString() + "_Title";
-            string key2 = "MP_Mutation_Devolve_" + technology.gridType.ToString() + "_Text";
-            ParameterisedString title = new ParameterisedString(key, parameter2);
-            ParameterisedString text = new ParameterisedString(key2, parameter, parameter2);
+            StringParameter diseaseName = new StringParameter("disease.name");
+            StringParameter techName = new StringParameter(null, technology.name);
+            string titleKey = "MP_Mutation_Devolve_" + technology.gridType.ToString() + "_Title";
+            string textKey = "MP_Mutation_Devolve_" + technology.gridType.ToString() + "_Text";
+            ParameterisedString title = new ParameterisedString(titleKey, techName);
+            ParameterisedString text = new ParameterisedString(textKey, diseaseName, techName);
             // Devolve popups are shown only for the local player's disease.
             if (disease == CNetworkManager.network.LocalPlayerInfo.disease)
             {
